@@ -81,7 +81,7 @@ namespace PathToOblivion
 				{					
 					DrawStringHorizontalCentered (headerFont, PurchasedText, .08f, .28f, easyColor);
 					DrawStringHorizontalCentered (font, PurchasedText2, .08f, .6f, Color.White);
-					spriteBatch.Draw (player, null, CreateButtonSquareCentered (.5f, .5f, .12f));
+					spriteBatch.Draw (player, CreateButtonSquareCentered (.5f, .5f, .12f), Color.White);
 
 					DrawButton (BackButton);
 				}
@@ -109,7 +109,7 @@ namespace PathToOblivion
 				{
 					settingsFaceTexture = player;
 				}
-				spriteBatch.Draw(settingsFaceTexture, null, CreateButtonSquareCentered(.5f, row4height - settingsTextToButtonSpace + .02f, settingsTextToButtonSpace));
+				spriteBatch.Draw(settingsFaceTexture, CreateButtonSquareCentered(.5f, row4height - settingsTextToButtonSpace + .02f, settingsTextToButtonSpace), Color.White);
 				break;
 
 			case GameState.TimeTrialSelect:
@@ -135,7 +135,7 @@ namespace PathToOblivion
 					//This makes it so you can click on the right by the start button and it'll ask for purchase
 					rightOfStartButton = new Rectangle (StartTimeTrialButton.DisplayRectangle.X + StartTimeTrialButton.DisplayRectangle.Width, StartTimeTrialButton.DisplayRectangle.Y,
 						StartTimeTrialButton.DisplayRectangle.Height, StartTimeTrialButton.DisplayRectangle.Height);
-					spriteBatch.Draw (lockIcon, null, rightOfStartButton);
+					spriteBatch.Draw (lockIcon, rightOfStartButton, Color.White);
 				}
 
 				if (timeOn == true)
@@ -258,7 +258,7 @@ namespace PathToOblivion
 					DrawStringHorizontalCentered (headerFont, "< Tap for next level >", .03f, .7f, glowColor);
 					DrawStringHorizontalCentered (headerFont, "( Or access menu at top right )", .03f, .8f, Color.White);
 				}
-				spriteBatch.Draw (player, null, CreateButtonSquareCentered (.5f, .525f, .1f));
+				spriteBatch.Draw (player, CreateButtonSquareCentered (.5f, .525f, .1f), Color.White);
 
 				//Checks if all 32 main levels are completed.
 				int levelsCompleted = 0;
@@ -373,7 +373,7 @@ namespace PathToOblivion
 				//Draws Instructions Box
 				if (instructionsString != "")
 				{
-					spriteBatch.Draw (instructionsBoxTexture, null, instructionsBoxRectangle);
+					spriteBatch.Draw (instructionsBoxTexture, instructionsBoxRectangle, Color.White);
 					DrawStringInButton (spriteBatch, font, instructionsString, instructionsBoxRectangle, Color.Black, .75f);	
 				}
 
@@ -385,7 +385,7 @@ namespace PathToOblivion
 					//Red border when on level 1
 					if ((levelListTracker == 0) && (remainingStepsInLevel == totalStepsInLevel) && (redBorderIsActive == true))
 					{
-						spriteBatch.Draw(redBorder, null, grid [3, 2].DisplayRectangle);
+						spriteBatch.Draw(redBorder, grid [3, 2].DisplayRectangle, Color.White);
 					}
 				}
 				else if (levelSet == LevelSet.Medium)
@@ -459,7 +459,7 @@ namespace PathToOblivion
 
 				//Draws Greyish Translucent overlay behind Message Box. Actually looks almost perfectly weighted between greyish and translucent.
 				spriteBatch.Draw (pureWhiteTexture, new Rectangle(0, 0, GraphicsDevice.Viewport.Width, GraphicsDevice.Viewport.Height), new Color(60,60,60));
-				spriteBatch.Draw (instructionsBoxTexture, null, msgBoxRectangle);
+				spriteBatch.Draw (instructionsBoxTexture, msgBoxRectangle, Color.White);
 				DrawStringInButton (spriteBatch, font, msgBoxText, msgBoxTextRectangle, Color.Black, .75f);
 				// A notification shows only OK. A question shows Yes and Cancel.
 				if (notificationOnly == true)
@@ -478,7 +478,7 @@ namespace PathToOblivion
 			{
 				DrawAchievement (achievementToShow, achievementUnlockedRectangle);
 				DrawRectangle (achievementUnlockedTextRectangle, backgroundColor);
-				spriteBatch.Draw (horizontalOutline, null, achievementUnlockedTextRectangle);
+				spriteBatch.Draw (horizontalOutline, achievementUnlockedTextRectangle, Color.White);
 				DrawStringInButton(spriteBatch, font, "Achievement Unlocked:", achievementUnlockedTextRectangle, Color.White, .75f);
 			}
 			spriteBatch.End();

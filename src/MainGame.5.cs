@@ -14,7 +14,7 @@ namespace PathToOblivion
         {
             var rect = new Texture2D(GraphicsDevice, 1, 1);
             rect.SetData(new[] { color });
-            spriteBatch.Draw(rect, coords, color);
+            spriteBatch.Draw(rect, coords, Color.White);
         }
 
         public void ConfirmActionMessageBox(string text, Action method)
@@ -104,7 +104,7 @@ namespace PathToOblivion
             {
                 // The right image takes the last quarter of the button, inset by the buffer on
                 // each side.
-                spriteBatch.Draw(abc.rightImage, null, new Rectangle((int)(abc.DisplayRectangle.Right - abc.DisplayRectangle.Width / 4f + buffer), (int)(abc.DisplayRectangle.Y + buffer), (int)(abc.DisplayRectangle.Width / 4f - buffer * 2), (int)(abc.DisplayRectangle.Height - buffer * 2)));
+                spriteBatch.Draw(abc.rightImage, new Rectangle((int)(abc.DisplayRectangle.Right - abc.DisplayRectangle.Width / 4f + buffer), (int)(abc.DisplayRectangle.Y + buffer), (int)(abc.DisplayRectangle.Width / 4f - buffer * 2), (int)(abc.DisplayRectangle.Height - buffer * 2)), Color.White);
             }
         }
 
@@ -118,7 +118,7 @@ namespace PathToOblivion
 
         public void DrawHeaderLeftImage(Texture2D texture)
         {
-            spriteBatch.Draw(texture, null, new Rectangle((int)(bufferLarger), (int)(bufferLarger), (int)(titleShadingHeight * GraphicsDevice.Viewport.Height - bufferLarger * 2), (int)(titleShadingHeight * GraphicsDevice.Viewport.Height - bufferLarger * 2)));
+            spriteBatch.Draw(texture, new Rectangle((int)(bufferLarger), (int)(bufferLarger), (int)(titleShadingHeight * GraphicsDevice.Viewport.Height - bufferLarger * 2), (int)(titleShadingHeight * GraphicsDevice.Viewport.Height - bufferLarger * 2)), Color.White);
         }
 
         public void DrawHeaderRightImage(Texture2D texture)
@@ -126,7 +126,7 @@ namespace PathToOblivion
             // The image is a square as tall as the title bar minus the larger buffer top and
             // bottom.
             float imageSize = (titleShadingHeight * GraphicsDevice.Viewport.Height - bufferLarger * 2);
-            spriteBatch.Draw(texture, null, new Rectangle((int)(GraphicsDevice.Viewport.Width - imageSize - bufferLarger), (int)(bufferLarger), (int)imageSize, (int)imageSize));
+            spriteBatch.Draw(texture, new Rectangle((int)(GraphicsDevice.Viewport.Width - imageSize - bufferLarger), (int)(bufferLarger), (int)imageSize, (int)imageSize), Color.White);
         }
 
         public void DrawHeaderRightImage(Texture2D texture, Color tint)

@@ -31,7 +31,7 @@ namespace PathToOblivion {
 		public Color shadingColor;
 		public Color backgroundColor;
 
-		public enum ColorPhase { Phase0, Phase1, Phase2, Phase3 }
+		public enum ColorPhase { YellowMore, YellowLess, PurpleMore, PurpleLess }
 		public ColorPhase colorPhase;
 		public enum BackgroundPhase { Phase0, Phase1, Phase2 }
 		public BackgroundPhase backgroundPhase;
@@ -323,7 +323,7 @@ namespace PathToOblivion {
 		/// The enum order sets each member's underlying integer; inserting or reordering members
 		/// shifts every value that follows.
 		/// </summary>
-		public enum GameState { Menu, DifficultyMenu, MainMenu, LevelSelect, Random, Play, Win, Death, TimeTrialMenu, PlayingTimeTrial, PostTimeTrial, Settings, Instructions, Achievements, PurchaseMenu, NetworkMenu };
+		public enum GameState { MasterMenu, DifficultyMenu, MainMenu, SelectLevelScreen, RandomLevelCompleted, GameLevel, CongratsScreen, Death, TimeTrialSelect, TimeTrialLevel, TimeTrialCompleted, Settings, Instructions, Achievements, PurchaseScreen, NetworkMenu, Credits };
 		public GameState gameState;
 		/// <summary>
 		/// Separate fields hold earlier states, so the current state can change without losing the

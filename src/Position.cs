@@ -1,0 +1,5 @@
+namespace PathToOblivion
+{
+	// Where DrawLevelHeader lines its text up
+	public enum position { Left, Centre, Right }
+}

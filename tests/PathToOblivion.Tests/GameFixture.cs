@@ -1,0 +1,146 @@
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.IO.IsolatedStorage;
+using System.Threading;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input.Touch;
+using Xunit;
+
+namespace PathToOblivion.Tests
+{
+	// The one real MainGame that the tests share (MonoGame holds one Game at a time). It lives
+	// on a thread of its own, where its GL context is current; tests hand it work through Run.
+	public class GameFixture : IDisposable
+	{
+		readonly BlockingCollection<Action> work = new BlockingCollection<Action>();
+		readonly Thread thread;
+		public MainGame Game;
+
+		public GameFixture()
+		{
+			// An empty isolated store of the tests' own
+			string store = Path.Combine(Path.GetTempPath(), "PathToOblivionTests-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(store);
+			Environment.SetEnvironmentVariable("XDG_DATA_HOME", store);
+			thread = new Thread(() =>
+			{
+				foreach (Action action in work.GetConsumingEnumerable())
+				{
+					action();
+				}
+			});
+			thread.Start();
+			Restart();
+		}
+
+		public void Run(Action<MainGame> action)
+		{
+			Exception error = null;
+			using (ManualResetEventSlim done = new ManualResetEventSlim())
+			{
+				work.Add(() =>
+				{
+					try { action(Game); }
+					catch (Exception e) { error = e; }
+					done.Set();
+				});
+				done.Wait();
+			}
+			if (error != null)
+			{
+				throw new Exception("On the game's thread: " + error.Message, error);
+			}
+		}
+
+		public T Get<T>(Func<MainGame, T> read)
+		{
+			T value = default(T);
+			Run(game => value = read(game));
+			return value;
+		}
+
+		// A new run of the game over the saved files, as after the phone restarts it
+		public void Restart()
+		{
+			Run(old =>
+			{
+				old?.Dispose();
+				MainGame.menuIsOpen = false;
+				MainGame.msgBoxOpen = false;
+				MainGame.notificationOnly = false;
+				MainGame.oldState = new TouchCollection();
+				Game = new MainGame();
+				Game.RunOneFrame();
+			});
+		}
+
+		// Clears every saved file, then restarts
+		public void ClearSavedData()
+		{
+			Run(game =>
+			{
+				IsolatedStorageFile storage = IsolatedStorageFile.GetUserStoreForApplication();
+				foreach (string file in storage.GetFileNames())
+				{
+					storage.DeleteFile(file);
+				}
+			});
+			Restart();
+		}
+
+		public void Frames(int count)
+		{
+			Run(game =>
+			{
+				for (int i = 0; i < count; i++)
+				{
+					game.RunOneFrame();
+				}
+			});
+		}
+
+		// A finger lifted at (x, y): the last frame held one touch there, this one holds none
+		public void Tap(float x, float y)
+		{
+			Run(game =>
+			{
+				MainGame.oldState = new TouchCollection(new[] { new TouchLocation(1, TouchLocationState.Moved, new Vector2(x, y)) });
+				game.RunOneFrame();
+			});
+		}
+
+		public void Tap(Rectangle area)
+		{
+			Tap(area.Center.X, area.Center.Y);
+		}
+
+		public byte[] SavedFile(string name)
+		{
+			return Get(game =>
+			{
+				IsolatedStorageFile storage = IsolatedStorageFile.GetUserStoreForApplication();
+				if (!storage.FileExists(name))
+				{
+					return null;
+				}
+				using (IsolatedStorageFileStream stream = storage.OpenFile(name, FileMode.Open))
+				using (MemoryStream copy = new MemoryStream())
+				{
+					stream.CopyTo(copy);
+					return copy.ToArray();
+				}
+			});
+		}
+
+		public void Dispose()
+		{
+			Run(game => game.Dispose());
+			work.CompleteAdding();
+			thread.Join();
+		}
+	}
+
+	[CollectionDefinition("Game")]
+	public class GameCollection : ICollectionFixture<GameFixture> { }
+}
