@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.IO;
 using System.IO.IsolatedStorage;
+using System.Reflection;
 using System.Threading;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input.Touch;
@@ -113,6 +114,29 @@ namespace PathToOblivion.Tests
 		public void Tap(Rectangle area)
 		{
 			Tap(area.Center.X, area.Center.Y);
+		}
+
+		static readonly MethodInfo addEvent = typeof(TouchPanel).GetMethod("AddEvent", BindingFlags.Static | BindingFlags.NonPublic,
+			null, new[] { typeof(int), typeof(TouchLocationState), typeof(Vector2) }, null);
+
+		// A real finger through the TouchPanel, as on the phone: down for one frame (a tile is
+		// stepped on), lifted the next, and the frame after reads it as a tap
+		public void Touch(float x, float y)
+		{
+			Run(game =>
+			{
+				MainGame.oldState = new TouchCollection();
+				addEvent.Invoke(null, new object[] { 1, TouchLocationState.Pressed, new Vector2(x, y) });
+				game.RunOneFrame();
+				addEvent.Invoke(null, new object[] { 1, TouchLocationState.Released, new Vector2(x, y) });
+				game.RunOneFrame();
+				game.RunOneFrame();
+			});
+		}
+
+		public void Touch(Rectangle area)
+		{
+			Touch(area.Center.X, area.Center.Y);
 		}
 
 		public byte[] SavedFile(string name)

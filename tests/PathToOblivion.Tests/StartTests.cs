@@ -31,5 +31,15 @@ namespace PathToOblivion.Tests
 			Assert.False(fixture.Get(g => g.firstTimePlaying));
 			Assert.Equal(1, fixture.Get(g => g.easyLevelData[0]));
 		}
+
+		[Fact]
+		public void TouchThroughTheTouchPanelTapsAButton()
+		{
+			fixture.ClearSavedData();
+			fixture.Run(g => g.SaveFileWithByte1("EasyLevelProgress", 1));
+			fixture.Restart();
+			fixture.Touch(fixture.Get(g => g.SettingsButton.DisplayRectangle));
+			Assert.Equal(GameState.Settings, fixture.Get(g => g.gameState));
+		}
 	}
 }
