@@ -940,7 +940,7 @@ namespace PathToOblivion
                                  }
                                  else
                                  {
-                                    NotificationMessageBox("Complete 5 easy levels\nto unlock hard levels");
+                                    NotificationMessageBox("Complete 5 medium levels\nto unlock hard levels");
                                  }
                               }
                               else if (levelSet == LevelSet.Hard)
@@ -951,7 +951,7 @@ namespace PathToOblivion
                                  }
                                  else
                                  {
-                                    NotificationMessageBox("Complete 5 easy levels\nto unlock bonus levels");
+                                    NotificationMessageBox("Complete 5 hard levels\nto unlock bonus levels");
                                  }
                               }
                            }
