@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using Microsoft.Xna.Framework;
 using Plugin.InAppBilling;
 using Plugin.InAppBilling.Abstractions;
@@ -7,12 +9,47 @@ namespace PathToOblivion
 {
 	public partial class MainGame : Game
 	{
-		public void MakePurchase()
+		// The store's product that unlocks all content
+		public const string unlockProductId = "unlock_all";
+
+		// purchased is 1 only when the store reports the purchase
+		public async void MakePurchase()
 		{
+			IInAppBilling billing = CrossInAppBilling.Current;
+			InAppBillingPurchase purchase = null;
+			if (await billing.ConnectAsync())
+			{
+				purchase = await billing.PurchaseAsync(unlockProductId, ItemType.InAppPurchase, "");
+				await billing.DisconnectAsync();
+			}
+			if (purchase != null && purchase.State == PurchaseState.Purchased)
+			{
+				purchased = 1;
+			}
+			else
+			{
+				NotificationMessageBox("Purchase not completed.");
+			}
 		}
 
-		public void CheckIfPurchased()
+		// Restore: purchased is 1 only when the store reports the product as owned
+		public async void CheckIfPurchased()
 		{
+			IInAppBilling billing = CrossInAppBilling.Current;
+			IEnumerable<InAppBillingPurchase> purchases = Enumerable.Empty<InAppBillingPurchase>();
+			if (await billing.ConnectAsync())
+			{
+				purchases = await billing.GetPurchasesAsync(ItemType.InAppPurchase);
+				await billing.DisconnectAsync();
+			}
+			if (purchases.Any(p => p.ProductId == unlockProductId && p.State == PurchaseState.Purchased))
+			{
+				purchased = 1;
+			}
+			else
+			{
+				NotificationMessageBox("No purchase to restore.");
+			}
 		}
 	}
 }

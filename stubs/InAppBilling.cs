@@ -1,7 +1,8 @@
 // Stand-in for the billing plug-in (Plugin.InAppBilling), which the registry does not
 // serve: only the members that MakePurchase and CheckIfPurchased call. There is no store
 // here, so it answers unpaid: a purchase is never made and nothing is owned. Only a
-// test's own call to StoreStandIn.ReportOwned makes it report a product as bought.
+// test's own call to StoreStandIn.ReportOwned makes it report a product as bought
+// (ForgetOwned undoes that).
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
@@ -43,6 +44,12 @@ namespace Plugin.InAppBilling
 		public static void ReportOwned(string productId)
 		{
 			owned.Add(productId);
+		}
+
+		// For tests only: back to the store as it ships
+		public static void ForgetOwned(string productId)
+		{
+			owned.Remove(productId);
 		}
 
 		public Task<bool> ConnectAsync()
