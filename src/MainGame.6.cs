@@ -210,7 +210,7 @@ namespace PathToOblivion
 			CreditsHeader = "Credits";
 			CreditsText = "Design, code and levels\nby the Path To Oblivion team";
 			CreditsText2 = "Thank you for playing!";
-			PurchaseText2 = "Unlock every level\nand all time trial sizes";
+			PurchaseText2 = "Unlock\nevery level\nand all time\ntrial sizes";
 			PurchaseText3 = "One purchase unlocks all content.";
 			PurchaseText4 = "Bought before? Tap Restore.";
 			PurchasedText = "Thank you!";
