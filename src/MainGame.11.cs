@@ -99,15 +99,15 @@ namespace PathToOblivion
 			{
 				rank = "Expert";
 			}
-			else if (achievementPoints >= 85)
+			else if (achievementPoints >= 75)
 			{
 				rank = "Voyager";
 			}
-			else if (achievementPoints >= 45)
+			else if (achievementPoints >= 30)
 			{
 				rank = "Explorer";
 			}
-			else if (achievementPoints >= 15)
+			else if (achievementPoints > 0)
 			{
 				rank = "Student";
 			}
