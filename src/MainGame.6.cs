@@ -12,7 +12,7 @@ namespace PathToOblivion
 		// Layout, as fractions of the screen height unless named in pixels
 		public float titleShadingHeight = .1f;
 		public float bottomShadingHeight = .12f;
-		public float row1height = .25f;
+		public float row1height = .21f;
 		public float row2height = .42f;
 		public float row3height = .59f;
 		public float row4height = .76f;
