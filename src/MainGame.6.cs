@@ -208,7 +208,7 @@ namespace PathToOblivion
 			Easy5Text1 = "Stuck? Use undo or reset below";
 			Bonus1Text1 = "Teleporters of one colour clear together";
 			CreditsHeader = "Credits";
-			CreditsText = "Design, code and levels\nby the Path To Oblivion team";
+			CreditsText = "Design, code\nand levels\nby the team";
 			CreditsText2 = "Thank you for playing!";
 			PurchaseText2 = "Unlock\nevery level\nand all time\ntrial sizes";
 			PurchaseText3 = "One purchase unlocks all content.";
