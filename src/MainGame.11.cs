@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Microsoft.Xna.Framework;
 
 namespace PathToOblivion
@@ -46,27 +47,15 @@ namespace PathToOblivion
 			achievementConditions.Add(condition);
 		}
 
+		// The levels of a set saved as cleared
 		int Cleared(byte[] levelData)
 		{
-			int count = 0;
-			foreach (byte level in levelData)
-			{
-				if (level == 1)
-				{
-					count++;
-				}
-			}
-			return count;
+			return levelData.Count(level => level == 1);
 		}
 
 		int BestTimeTrialScore()
 		{
-			int best = 0;
-			foreach (byte score in timeTrialData)
-			{
-				best = Math.Max(best, score);
-			}
-			return best;
+			return timeTrialData.Max();
 		}
 
 		public void UpdateAchievements()

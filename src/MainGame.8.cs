@@ -107,12 +107,12 @@ namespace PathToOblivion
 		// 5 cleared levels of a set unlock the next; bonus follows from hard's progress alone
 		public void UpdateSelectLevelSetButtons()
 		{
-			if (mediumUnlocked != 1 && easyLevelData.Count(b => b == 1) >= 5)
+			if (mediumUnlocked != 1 && Cleared(easyLevelData) >= 5)
 			{
 				mediumUnlocked = 1;
 				SaveFileWithByte1("MediumUnlocked", 1);
 			}
-			if (hardUnlocked != 1 && mediumLevelData.Count(b => b == 1) >= 5)
+			if (hardUnlocked != 1 && Cleared(mediumLevelData) >= 5)
 			{
 				hardUnlocked = 1;
 				SaveFileWithByte1("HardUnlocked", 1);
@@ -120,7 +120,7 @@ namespace PathToOblivion
 			EasyButton.isActive = true;
 			MediumButton.isActive = mediumUnlocked == 1;
 			HardButton.isActive = hardUnlocked == 1;
-			BonusButton.isActive = hardLevelData.Count(b => b == 1) >= 5;
+			BonusButton.isActive = Cleared(hardLevelData) >= 5;
 		}
 	}
 }
