@@ -1,0 +1,197 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using Microsoft.Xna.Framework;
+using Xunit;
+using static PathToOblivion.MainGame;
+
+namespace PathToOblivion.Tests
+{
+	[Collection("Game")]
+	public class TimeTrialTests
+	{
+		readonly GameFixture fixture;
+
+		public TimeTrialTests(GameFixture fixture)
+		{
+			this.fixture = fixture;
+		}
+
+		// The time trial screen from the main menu (a cleared level shows the menu's buttons)
+		void OpenTimeTrialScreen(bool time)
+		{
+			fixture.ClearSavedData();
+			fixture.Run(g => g.SaveFileWithByte1("EasyLevelProgress", 1));
+			fixture.Restart();
+			fixture.Run(g => MainGame.timeOn = time);
+			fixture.Tap(fixture.Get(g => g.TimeTrialButton.DisplayRectangle));
+			fixture.Frames(1);
+		}
+
+		// Steps through the level on the screen with a finger on each tile of a solution
+		void PlayLevel()
+		{
+			fixture.Frames(20);
+			int[,] cells = fixture.Get(g => Steps(g.grid));
+			Point start = fixture.Get(g => new Point((int)g.playerpos.X, (int)g.playerpos.Y));
+			foreach (Point tile in Solve(cells, start))
+			{
+				fixture.Touch(fixture.Get(g => g.grid[tile.X, tile.Y].DisplayRectangle));
+			}
+		}
+
+		static int[,] Steps(GridCell[,] grid)
+		{
+			int[,] cells = new int[grid.GetLength(0), grid.GetLength(1)];
+			for (int i = 0; i < grid.GetLength(0); i++)
+			{
+				for (int j = 0; j < grid.GetLength(1); j++)
+				{
+					cells[i, j] = grid[i, j].steps;
+				}
+			}
+			return cells;
+		}
+
+		// Depth-first search over the game's rules: step to an orthogonal neighbour with steps
+		// left, taking one from it, until none are left. Cut short where the steps left are not
+		// all reachable, or cannot alternate between the chessboard's colours, or failed before.
+		static List<Point> Solve(int[,] cells, Point at, HashSet<string> failed = null)
+		{
+			failed = failed ?? new HashSet<string>();
+			int left = cells.Cast<int>().Sum();
+			if (left == 0)
+			{
+				return new List<Point>();
+			}
+			string state = at + string.Join(",", cells.Cast<int>());
+			int reached = 0, sameColour = 0;
+			Stack<Point> open = new Stack<Point>(new[] { at });
+			bool[,] seen = new bool[cells.GetLength(0), cells.GetLength(1)];
+			while (open.Count > 0)
+			{
+				foreach (Point next in Neighbours(cells, open.Pop()).Where(p => !seen[p.X, p.Y]))
+				{
+					seen[next.X, next.Y] = true;
+					reached += cells[next.X, next.Y];
+					sameColour += (next.X + next.Y - at.X - at.Y) % 2 == 0 ? cells[next.X, next.Y] : 0;
+					open.Push(next);
+				}
+			}
+			if (reached < left || sameColour * 2 > left || sameColour * 2 < left - 1 || failed.Contains(state))
+			{
+				return null;
+			}
+			foreach (Point next in Neighbours(cells, at))
+			{
+				cells[next.X, next.Y]--;
+				List<Point> path = Solve(cells, next, failed);
+				cells[next.X, next.Y]++;
+				if (path != null)
+				{
+					path.Insert(0, next);
+					return path;
+				}
+			}
+			failed.Add(state);
+			return null;
+		}
+
+		static IEnumerable<Point> Neighbours(int[,] cells, Point p)
+		{
+			return new[] { new Point(p.X - 1, p.Y), new Point(p.X + 1, p.Y), new Point(p.X, p.Y - 1), new Point(p.X, p.Y + 1) }
+				.Where(n => n.X >= 0 && n.X < cells.GetLength(0) && n.Y >= 0 && n.Y < cells.GetLength(1) && cells[n.X, n.Y] > 0);
+		}
+
+		[Fact]
+		public void TimedTrialCountsLevelsUntilTimesUpAndKeepsTheBestScore()
+		{
+			OpenTimeTrialScreen(true);
+			Assert.Equal("Best Score: 0", fixture.Get(g => g.BestScoreString));
+			fixture.Tap(fixture.Get(g => g.StartTimeTrialButton.DisplayRectangle));
+			Assert.Equal(GameState.TimeTrialLevel, fixture.Get(g => g.gameState));
+			Assert.InRange(fixture.Get(g => g.remainingTime), 59000, 60000);
+
+			PlayLevel();
+			Assert.Equal(1, fixture.Get(g => g.TimeTrialLevelsCompleted));
+			Assert.Equal(GameState.TimeTrialLevel, fixture.Get(g => g.gameState));
+			Assert.True(fixture.Get(g => g.remainingStepsInLevel) > 0);
+
+			fixture.Run(g => g.remainingTime = 1);
+			fixture.Frames(2);
+			Assert.Equal(GameState.TimeTrialCompleted, fixture.Get(g => g.gameState));
+			Assert.Equal("New high score!", fixture.Get(g => g.NewHighScoreString));
+			// Size 4, 1 minute: slot (4 - 3) * 3 + 0
+			Assert.Equal(1, fixture.SavedFile("TimeTrialData")[3]);
+
+			fixture.Restart();
+			Assert.Equal(1, fixture.Get(g => g.timeTrialData[3]));
+			fixture.Tap(fixture.Get(g => g.TimeTrialButton.DisplayRectangle));
+			fixture.Frames(1);
+			Assert.Equal("Best Score: 1", fixture.Get(g => g.BestScoreString));
+		}
+
+		[Fact]
+		public void RandomLevelsAreSquareStartOnTheGridAndCanBeCleared()
+		{
+			fixture.Run(g => g.random = new Random(1));
+			for (int size = 3; size <= 8; size++)
+			{
+				for (int i = 0; i < 5; i++)
+				{
+					Tuple<int[,], Vector2> level = fixture.Get(g => g.CreateRandomLevel(size, 0));
+					int[,] cells = level.Item1;
+					Point start = new Point((int)level.Item2.X, (int)level.Item2.Y);
+					Assert.Equal(size, cells.GetLength(0));
+					Assert.Equal(size, cells.GetLength(1));
+					Assert.InRange(start.X, 0, size - 1);
+					Assert.InRange(start.Y, 0, size - 1);
+					Assert.All(cells.Cast<int>(), steps => Assert.InRange(steps, 0, 9));
+					Assert.True(cells.Cast<int>().Sum() >= size * size);
+					// The search is quick up to 5 x 5; larger levels are made the same way
+					if (size <= 5)
+					{
+						Assert.NotNull(Solve(cells, start));
+					}
+				}
+			}
+		}
+
+		[Fact]
+		public void UntimedLevelAddsItsStepsToTheSavedTotalAndATapDealsTheNext()
+		{
+			OpenTimeTrialScreen(false);
+			fixture.Tap(fixture.Get(g => g.StartTimeTrialButton.DisplayRectangle));
+			PlayLevel();
+			Assert.Equal(GameState.RandomLevelCompleted, fixture.Get(g => g.gameState));
+			int score = fixture.Get(g => g.totalStepsInLevel);
+			Assert.Equal(score, fixture.Get(g => g.randomLevelTotalScore));
+			Assert.Equal(score.ToString(), Encoding.UTF8.GetString(fixture.SavedFile("RandomLevelScore")));
+
+			fixture.Frames(20);
+			fixture.Tap(240, 400);
+			Assert.Equal(GameState.TimeTrialLevel, fixture.Get(g => g.gameState));
+			Assert.True(fixture.Get(g => g.remainingStepsInLevel) > 0);
+
+			fixture.Restart();
+			Assert.Equal(score, fixture.Get(g => g.randomLevelTotalScore));
+		}
+
+		[Fact]
+		public void SizeSixIsLockedAndStartGoesToThePurchaseScreen()
+		{
+			OpenTimeTrialScreen(false);
+			fixture.Tap(fixture.Get(g => g.PlusLevelSizeButton.DisplayRectangle));
+			fixture.Tap(fixture.Get(g => g.PlusLevelSizeButton.DisplayRectangle));
+			Assert.Equal(6, fixture.Get(g => g.TimeTrialLevelSize));
+			// The preview follows the size, under the texts and above Start
+			Assert.Equal(6, fixture.Get(g => g.randomTimeTrialThumbnailGrid.GetLength(0)));
+			Rectangle preview = fixture.Get(g => Rectangle.Union(g.randomTimeTrialThumbnailGrid[0, 0].DisplayRectangle, g.randomTimeTrialThumbnailGrid[5, 5].DisplayRectangle));
+			Assert.True(preview.Top > 800 * .45f && preview.Bottom < fixture.Get(g => g.StartTimeTrialButton.DisplayRectangle.Top));
+
+			fixture.Tap(fixture.Get(g => g.StartTimeTrialButton.DisplayRectangle));
+			Assert.Equal(GameState.PurchaseScreen, fixture.Get(g => g.gameState));
+		}
+	}
+}
