@@ -38,15 +38,10 @@ namespace PathToOblivion
 			return Tuple.Create(newLevel, start);
 		}
 
-		// The preview on the time trial screen: a square of .3 of the screen height, centred
-		// between the texts and the Start button. CreateThumbnail sizes its cells from
-		// thumbnailHeight, so that holds the preview's size while it runs.
+		// The preview on the time trial screen, thumbnail-sized, between the texts and the Start button
 		public void SetupRandomTimeTrialThumbnail()
 		{
-			float levelSelectThumbnailHeight = thumbnailHeight;
-			thumbnailHeight = screenHeight * .3f;
-			randomTimeTrialThumbnailGrid = CreateThumbnail(randomTimeTrialThumbnail.Item1, (screenWidth - thumbnailHeight) / 2, screenHeight * .49f);
-			thumbnailHeight = levelSelectThumbnailHeight;
+			randomTimeTrialThumbnailGrid = CreateThumbnail(randomTimeTrialThumbnail.Item1, (screenWidth - thumbnailHeight) / 2, screenHeight * .64f - thumbnailHeight / 2);
 		}
 	}
 }
