@@ -206,7 +206,7 @@ namespace PathToOblivion
 			Easy1Text3 = "Clear every tile\nto finish the level";
 			Easy2Text1 = "Numbers show the steps left on a tile";
 			Easy5Text1 = "Stuck? Use undo or reset below";
-			Bonus1Text1 = "Teleporters of one colour clear together";
+			Bonus1Text1 = "Step on a teleporter to jump to its twin";
 			CreditsHeader = "Credits";
 			CreditsText = "Design, code and levels\nby the Path To Oblivion team";
 			CreditsText2 = "Thank you for playing!";
