@@ -34,7 +34,7 @@ namespace PathToOblivion.Tests
 
 			StartAfterAClearedLevel();
 			Assert.False(fixture.Get(g => g.firstTimePlaying));
-			fixture.Tap(240, 500);
+			fixture.Tap(240, 740);
 			Assert.Equal(GameState.MainMenu, fixture.Get(g => g.gameState));
 			fixture.Touch(fixture.Get(g => g.AchievementsButton.DisplayRectangle));
 			Assert.Equal(GameState.Achievements, fixture.Get(g => g.gameState));
