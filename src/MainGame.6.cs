@@ -130,7 +130,7 @@ namespace PathToOblivion
 			achievementUnlockedRectangle = CreateRectangle(.05f, titleShadingHeight + .06f, .9f, .1f);
 			rectangleHeight = .1f;
 
-			dropDownButtonWidth = screenWidth * .55f;
+			dropDownButtonWidth = screenWidth * .7f;
 			screenHeightForEachMenuButton = screenHeight * .08f;
 
 			// Level select: the set buttons' row, then 2 columns x 4 rows of thumbnails
