@@ -204,9 +204,9 @@ namespace PathToOblivion
 			Easy1Text1 = "Tap the flashing tile\nnext to you to step on it";
 			Easy1Text2 = "Each step takes one\nfrom the tile's number";
 			Easy1Text3 = "Clear every tile\nto finish the level";
-			Easy2Text1 = "Numbers show the steps left on a tile";
-			Easy5Text1 = "Stuck? Use undo or reset below";
-			Bonus1Text1 = "Step on a teleporter to jump to its twin";
+			Easy2Text1 = "Numbers show the steps\nleft on a tile";
+			Easy5Text1 = "Stuck? Use undo\nor reset below";
+			Bonus1Text1 = "Step on a teleporter\nto jump to its twin";
 			CreditsHeader = "Credits";
 			CreditsText = "Design, code and levels\nby the Path To Oblivion team";
 			CreditsText2 = "Thank you for playing!";

@@ -30,7 +30,7 @@ namespace PathToOblivion.Tests
 			{
 				Step(tile);
 			}
-			Assert.Equal(GameState.CongratsScreen, fixture.Get(g => g.gameState));
+			Assert.Equal((GameState.CongratsScreen, "Easy"), fixture.Get(g => (g.gameState, g.levelSetText)));
 			Assert.Equal(new byte[] { 1, 0, 0, 0, 0, 0, 0, 0 }, fixture.SavedFile("EasyLevelProgress"));
 		}
 
@@ -199,7 +199,8 @@ namespace PathToOblivion.Tests
 			{
 				Point tile = open.Pop();
 				int value = grid[tile.X, tile.Y];
-				foreach (Point next in Neighbours(grid, tile).Concat(Cells(grid).Where(cell => value > 9 && grid[cell.X, cell.Y] == value)))
+				IEnumerable<Point> twins = value > 9 ? Cells(grid).Where(cell => grid[cell.X, cell.Y] == value) : new Point[0];
+				foreach (Point next in Neighbours(grid, tile).Concat(twins))
 				{
 					if (reached.Add(next))
 					{
