@@ -40,9 +40,7 @@ namespace PathToOblivion.Tests
 		[Fact]
 		public void MetBeforeTheStartDoesNotPopUp()
 		{
-			fixture.ClearSavedData();
-			fixture.Run(g => g.SaveProgress(new byte[] { 1, 1, 1, 1, 1, 1, 1, 1 }, "EasyLevelProgress", false));
-			fixture.Restart();
+			fixture.StartWith("EasyLevelProgress", 1, 1, 1, 1, 1, 1, 1, 1);
 			fixture.Frames(2);
 			Assert.Null(fixture.Get(g => g.achievementToShow));
 			Assert.Equal(30, fixture.Get(g => g.achievementPoints));
@@ -52,9 +50,7 @@ namespace PathToOblivion.Tests
 		[Fact]
 		public void ArrowsPageWithinTheList()
 		{
-			fixture.ClearSavedData();
-			fixture.Run(g => g.SaveFileWithByte1("EasyLevelProgress", 1));
-			fixture.Restart();
+			fixture.StartWith("EasyLevelProgress", 1);
 			fixture.Tap(fixture.Get(g => g.AchievementsButton.DisplayRectangle));
 			Assert.Equal(GameState.Achievements, fixture.Get(g => g.gameState));
 			int count = fixture.Get(g => g.achievementsList.Count);

@@ -79,12 +79,25 @@ namespace PathToOblivion.Tests
 		// Clears every saved file, then restarts
 		public void ClearSavedData()
 		{
+			StartWith(null);
+		}
+
+		// A new run over a store that holds only this saved file, as after earlier play
+		public void StartWith(string file, params byte[] saved)
+		{
 			Run(game =>
 			{
 				IsolatedStorageFile storage = IsolatedStorageFile.GetUserStoreForApplication();
-				foreach (string file in storage.GetFileNames())
+				foreach (string name in storage.GetFileNames())
 				{
-					storage.DeleteFile(file);
+					storage.DeleteFile(name);
+				}
+				if (file != null)
+				{
+					using (IsolatedStorageFileStream stream = storage.OpenFile(file, FileMode.Create))
+					{
+						stream.Write(saved, 0, saved.Length);
+					}
 				}
 			});
 			Restart();
@@ -137,6 +150,21 @@ namespace PathToOblivion.Tests
 		public void Touch(Rectangle area)
 		{
 			Touch(area.Center.X, area.Center.Y);
+		}
+
+		// A finger drawn along y from one x to another, through the TouchPanel
+		public void Swipe(float fromX, float toX, float y)
+		{
+			Run(game =>
+			{
+				MainGame.oldState = new TouchCollection();
+				foreach ((TouchLocationState state, float x) in new[] { (TouchLocationState.Pressed, fromX), (TouchLocationState.Moved, toX), (TouchLocationState.Released, toX) })
+				{
+					addEvent.Invoke(null, new object[] { 1, state, new Vector2(x, y) });
+					game.RunOneFrame();
+				}
+				game.RunOneFrame();
+			});
 		}
 
 		public byte[] SavedFile(string name)

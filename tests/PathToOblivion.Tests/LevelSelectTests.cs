@@ -1,7 +1,5 @@
 using System;
-using System.Reflection;
 using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Input.Touch;
 using Xunit;
 using static PathToOblivion.MainGame;
 
@@ -20,31 +18,11 @@ namespace PathToOblivion.Tests
 		// A new run with these levels of the set cleared, on the Select Level screen
 		void OpenSelectLevel(string progressFile, int cleared)
 		{
-			fixture.ClearSavedData();
 			byte[] progress = new byte[8];
 			Array.Fill(progress, (byte)1, 0, cleared);
-			fixture.Run(g => g.SaveProgress(progress, progressFile, false));
-			fixture.Restart();
+			fixture.StartWith(progressFile, progress);
 			fixture.Touch(fixture.Get(g => g.SelectLevelButton.DisplayRectangle));
 			Assert.Equal(GameState.SelectLevelScreen, fixture.Get(g => g.gameState));
-		}
-
-		static readonly MethodInfo addEvent = typeof(TouchPanel).GetMethod("AddEvent", BindingFlags.Static | BindingFlags.NonPublic,
-			null, new[] { typeof(int), typeof(TouchLocationState), typeof(Vector2) }, null);
-
-		// A finger drawn right to left across the thumbnails, through the TouchPanel
-		void SwipeLeft()
-		{
-			fixture.Run(g =>
-			{
-				MainGame.oldState = new TouchCollection();
-				foreach ((TouchLocationState state, float x) in new[] { (TouchLocationState.Pressed, 400f), (TouchLocationState.Moved, 80f), (TouchLocationState.Released, 80f) })
-				{
-					addEvent.Invoke(null, new object[] { 1, state, new Vector2(x, 500) });
-					g.RunOneFrame();
-				}
-				g.RunOneFrame();
-			});
 		}
 
 		[Fact]
@@ -89,10 +67,10 @@ namespace PathToOblivion.Tests
 			Assert.Equal(LevelSet.Easy, fixture.Get(g => g.levelSet));
 			fixture.Touch(fixture.Get(g => g.OKButton.DisplayRectangle));
 
-			SwipeLeft();
+			fixture.Swipe(400, 80, 500);
 			Assert.Equal(LevelSet.Medium, fixture.Get(g => g.levelSet));
 			Assert.False(MainGame.msgBoxOpen);
-			SwipeLeft();
+			fixture.Swipe(400, 80, 500);
 			Assert.Equal(LevelSet.Medium, fixture.Get(g => g.levelSet));
 			Assert.True(MainGame.msgBoxOpen);
 			Assert.Equal("Complete 5 medium levels\nto unlock hard levels", fixture.Get(g => g.msgBoxText));

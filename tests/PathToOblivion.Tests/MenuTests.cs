@@ -13,14 +13,6 @@ namespace PathToOblivion.Tests
 			this.fixture = fixture;
 		}
 
-		// A later run: one level cleared
-		void StartAfterAClearedLevel()
-		{
-			fixture.ClearSavedData();
-			fixture.Run(g => g.SaveFileWithByte1("EasyLevelProgress", 1));
-			fixture.Restart();
-		}
-
 		[Fact]
 		public void FirstRunTapBeginsEasyOneAndALaterRunShowsTheMenu()
 		{
@@ -32,7 +24,7 @@ namespace PathToOblivion.Tests
 			Assert.Equal(GameState.GameLevel, fixture.Get(g => g.gameState));
 			Assert.Equal((LevelSet.Easy, 0), fixture.Get(g => (g.levelSet, g.levelListTracker)));
 
-			StartAfterAClearedLevel();
+			fixture.StartWith("EasyLevelProgress", 1);
 			Assert.False(fixture.Get(g => g.firstTimePlaying));
 			fixture.Tap(240, 740);
 			Assert.Equal(GameState.MainMenu, fixture.Get(g => g.gameState));
@@ -43,7 +35,7 @@ namespace PathToOblivion.Tests
 		[Fact]
 		public void DropDownMenuOpensTakesAChoiceAndClosesOnATapOutside()
 		{
-			StartAfterAClearedLevel();
+			fixture.StartWith("EasyLevelProgress", 1);
 			fixture.Tap(fixture.Get(g => g.AchievementsButton.DisplayRectangle));
 			fixture.Tap(fixture.Get(g => g.OpenMenuButton.DisplayRectangle));
 			Assert.True(MainGame.menuIsOpen);
@@ -62,7 +54,7 @@ namespace PathToOblivion.Tests
 		[Fact]
 		public void LeavingATimedTrialAsksFirst()
 		{
-			StartAfterAClearedLevel();
+			fixture.StartWith("EasyLevelProgress", 1);
 			fixture.Run(g =>
 			{
 				MainGame.timeOn = true;
@@ -87,7 +79,7 @@ namespace PathToOblivion.Tests
 		[Fact]
 		public void BackReturnsFromSettingsAndCredits()
 		{
-			StartAfterAClearedLevel();
+			fixture.StartWith("EasyLevelProgress", 1);
 			fixture.Tap(fixture.Get(g => g.AchievementsButton.DisplayRectangle));
 			fixture.Run(g => g.SettingsButtonPressed());
 			fixture.Tap(fixture.Get(g => g.CloseSettingsButton.DisplayRectangle));

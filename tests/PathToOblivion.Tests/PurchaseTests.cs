@@ -26,9 +26,7 @@ namespace PathToOblivion.Tests
 
 		void OpenPurchaseScreen()
 		{
-			fixture.ClearSavedData();
-			fixture.Run(g => g.SaveFileWithByte1("EasyLevelProgress", 1));
-			fixture.Restart();
+			fixture.StartWith("EasyLevelProgress", 1);
 			TapLockedLevel();
 			Assert.Equal(GameState.PurchaseScreen, fixture.Get(g => g.gameState));
 		}

@@ -19,9 +19,7 @@ namespace PathToOblivion.Tests
 		// A level cleared, so the main menu shows its buttons; then its Settings button
 		void OpenSettings()
 		{
-			fixture.ClearSavedData();
-			fixture.Run(g => g.SaveFileWithByte1("EasyLevelProgress", 1));
-			fixture.Restart();
+			fixture.StartWith("EasyLevelProgress", 1);
 			fixture.Tap(fixture.Get(g => g.SettingsButton.DisplayRectangle));
 			fixture.Frames(1);
 			Assert.Equal(GameState.Settings, fixture.Get(g => g.gameState));

@@ -21,9 +21,7 @@ namespace PathToOblivion.Tests
 		// The time trial screen from the main menu (a cleared level shows the menu's buttons)
 		void OpenTimeTrialScreen(bool time)
 		{
-			fixture.ClearSavedData();
-			fixture.Run(g => g.SaveFileWithByte1("EasyLevelProgress", 1));
-			fixture.Restart();
+			fixture.StartWith("EasyLevelProgress", 1);
 			fixture.Run(g => MainGame.timeOn = time);
 			fixture.Tap(fixture.Get(g => g.TimeTrialButton.DisplayRectangle));
 			fixture.Frames(1);
@@ -33,75 +31,10 @@ namespace PathToOblivion.Tests
 		void PlayLevel()
 		{
 			fixture.Frames(20);
-			int[,] cells = fixture.Get(g => Steps(g.grid));
-			Point start = fixture.Get(g => new Point((int)g.playerpos.X, (int)g.playerpos.Y));
-			foreach (Point tile in Solve(cells, start))
+			foreach (Point tile in fixture.Get(g => Solver.Solve(g.level, g.playerpos)))
 			{
 				fixture.Touch(fixture.Get(g => g.grid[tile.X, tile.Y].DisplayRectangle));
 			}
-		}
-
-		static int[,] Steps(GridCell[,] grid)
-		{
-			int[,] cells = new int[grid.GetLength(0), grid.GetLength(1)];
-			for (int i = 0; i < grid.GetLength(0); i++)
-			{
-				for (int j = 0; j < grid.GetLength(1); j++)
-				{
-					cells[i, j] = grid[i, j].steps;
-				}
-			}
-			return cells;
-		}
-
-		// Depth-first search over the game's rules: step to an orthogonal neighbour with steps
-		// left, taking one from it, until none are left. Cut short where the steps left are not
-		// all reachable, or cannot alternate between the chessboard's colours, or failed before.
-		static List<Point> Solve(int[,] cells, Point at, HashSet<string> failed = null)
-		{
-			failed = failed ?? new HashSet<string>();
-			int left = cells.Cast<int>().Sum();
-			if (left == 0)
-			{
-				return new List<Point>();
-			}
-			string state = at + string.Join(",", cells.Cast<int>());
-			int reached = 0, sameColour = 0;
-			Stack<Point> open = new Stack<Point>(new[] { at });
-			bool[,] seen = new bool[cells.GetLength(0), cells.GetLength(1)];
-			while (open.Count > 0)
-			{
-				foreach (Point next in Neighbours(cells, open.Pop()).Where(p => !seen[p.X, p.Y]))
-				{
-					seen[next.X, next.Y] = true;
-					reached += cells[next.X, next.Y];
-					sameColour += (next.X + next.Y - at.X - at.Y) % 2 == 0 ? cells[next.X, next.Y] : 0;
-					open.Push(next);
-				}
-			}
-			if (reached < left || sameColour * 2 > left || sameColour * 2 < left - 1 || failed.Contains(state))
-			{
-				return null;
-			}
-			foreach (Point next in Neighbours(cells, at))
-			{
-				cells[next.X, next.Y]--;
-				List<Point> path = Solve(cells, next, failed);
-				cells[next.X, next.Y]++;
-				if (path != null)
-				{
-					path.Insert(0, next);
-					return path;
-				}
-			}
-			failed.Add(state);
-			return null;
-		}
-
-		static IEnumerable<Point> Neighbours(int[,] cells, Point p)
-		{
-			return new[] { new Point(p.X - 1, p.Y), new Point(p.X + 1, p.Y), new Point(p.X, p.Y - 1), new Point(p.X, p.Y + 1) }
-				.Where(n => n.X >= 0 && n.X < cells.GetLength(0) && n.Y >= 0 && n.Y < cells.GetLength(1) && cells[n.X, n.Y] > 0);
 		}
 
 		[Fact]
@@ -152,7 +85,7 @@ namespace PathToOblivion.Tests
 					// The search is quick up to 5 x 5; larger levels are made the same way
 					if (size <= 5)
 					{
-						Assert.NotNull(Solve(cells, start));
+						Assert.NotNull(Solver.Solve(cells, level.Item2));
 					}
 				}
 			}
