@@ -121,7 +121,6 @@ namespace PathToOblivion
 
 			titleShadingRectangle = CreateRectangle(0, 0, 1, titleShadingHeight);
 			bottomShadingRectangle = CreateRectangle(0, 1 - bottomShadingHeight, 1, bottomShadingHeight);
-			titleDisplayRectangle = titleShadingRectangle;
 			// The hidden credits area: the title, left of the menu button
 			creditsLocation = CreateRectangle(.2f, 0, .6f, titleShadingHeight);
 			msgBoxRectangle = CreateRectangle(.08f, .3f, .84f, .36f);
