@@ -344,45 +344,31 @@ namespace PathToOblivion
 		}
 
 		// From the drop-down menu: a running timed trial asks before it is left
-		bool LeavingTimedTrial()
+		void ConfirmIfLeavingTimedTrial(Action action)
 		{
-			return gameState == GameState.TimeTrialLevel && timeOn;
+			if (gameState == GameState.TimeTrialLevel && timeOn)
+			{
+				ConfirmActionMessageBox("Leave this time trial?", action);
+			}
+			else
+			{
+				action();
+			}
 		}
 
 		public void ConfirmSelectLevelButtonPressed()
 		{
-			if (LeavingTimedTrial())
-			{
-				ConfirmActionMessageBox("Leave this time trial?", SelectLevelButtonPressed);
-			}
-			else
-			{
-				SelectLevelButtonPressed();
-			}
+			ConfirmIfLeavingTimedTrial(SelectLevelButtonPressed);
 		}
 
 		public void ConfirmTimeTrialButtonPressed()
 		{
-			if (LeavingTimedTrial())
-			{
-				ConfirmActionMessageBox("Leave this time trial?", TimeTrialButtonPressed);
-			}
-			else
-			{
-				TimeTrialButtonPressed();
-			}
+			ConfirmIfLeavingTimedTrial(TimeTrialButtonPressed);
 		}
 
 		public void ConfirmAchievementsButtonPressed()
 		{
-			if (LeavingTimedTrial())
-			{
-				ConfirmActionMessageBox("Leave this time trial?", AchievementsButtonPressed);
-			}
-			else
-			{
-				AchievementsButtonPressed();
-			}
+			ConfirmIfLeavingTimedTrial(AchievementsButtonPressed);
 		}
 
 		// Settings and the purchase screen go back to where they came from, other screens to
