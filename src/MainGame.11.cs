@@ -30,7 +30,6 @@ namespace PathToOblivion
 			AddAchievement("Speed Runner", "Time trial score of 15", 25, () => BestTimeTrialScore() >= 15);
 			AddAchievement("Wanderer", "Random score of 100", 10, () => randomLevelTotalScore >= 100);
 			AddAchievement("Pathfinder", "Random score of 1000", 25, () => randomLevelTotalScore >= 1000);
-			AddAchievement("Curious", "Find the credits", 10, () => gameState == GameState.Credits || secretCreditsCount >= 5);
 
 			// Those met at start do not pop up again
 			UpdateAchievements();

@@ -525,6 +525,12 @@ namespace PathToOblivion
                         GoToPurchaseScreen();
                      }
                   }
+                  // The lock beside Start asks for purchase too, while it is drawn
+                  else if (purchased != 1 && TimeTrialLevelSize >= 6 && rightOfStartButton.Contains(mouseX, mouseY)
+                              && oldState.Count() == 1 && !currentState.Any())
+                  {
+                     GoToPurchaseScreen();
+                  }
 
                   PlusLevelSizeButton.UpdateTint(currentState);
                   MinusLevelSizeButton.UpdateTint(currentState);

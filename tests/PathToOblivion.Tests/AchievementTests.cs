@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 using static PathToOblivion.MainGame;
 
@@ -45,6 +46,21 @@ namespace PathToOblivion.Tests
 			Assert.Null(fixture.Get(g => g.achievementToShow));
 			Assert.Equal(30, fixture.Get(g => g.achievementPoints));
 			Assert.Equal("Explorer", fixture.Get(g => g.rank));
+		}
+
+		[Fact]
+		public void WhatIsMetStaysMetAfterARestart()
+		{
+			fixture.StartWith("EasyLevelProgress", 1);
+			for (int i = 0; i < 5; i++)
+			{
+				fixture.Tap(fixture.Get(g => g.creditsLocation));
+			}
+			Assert.Equal(GameState.Credits, fixture.Get(g => g.gameState));
+			fixture.Frames(1);
+			bool[] met = fixture.Get(g => g.achievementsList.Select(a => a.conditionMet).ToArray());
+			fixture.Restart();
+			Assert.Equal(met, fixture.Get(g => g.achievementsList.Select(a => a.conditionMet).ToArray()));
 		}
 
 		[Fact]

@@ -112,7 +112,7 @@ namespace PathToOblivion.Tests
 		}
 
 		[Fact]
-		public void SizeSixIsLockedAndStartGoesToThePurchaseScreen()
+		public void SizeSixIsLockedAndStartOrTheLockGoesToThePurchaseScreen()
 		{
 			OpenTimeTrialScreen(false);
 			fixture.Tap(fixture.Get(g => g.PlusLevelSizeButton.DisplayRectangle));
@@ -122,6 +122,16 @@ namespace PathToOblivion.Tests
 			Assert.Equal(6, fixture.Get(g => g.randomTimeTrialThumbnailGrid.GetLength(0)));
 			Rectangle preview = fixture.Get(g => Rectangle.Union(g.randomTimeTrialThumbnailGrid[0, 0].DisplayRectangle, g.randomTimeTrialThumbnailGrid[5, 5].DisplayRectangle));
 			Assert.True(preview.Top > 800 * .45f && preview.Bottom < fixture.Get(g => g.StartTimeTrialButton.DisplayRectangle.Top));
+
+			// The lock beside Start asks for purchase while it is drawn, and not at size 5
+			Rectangle besideStart = fixture.Get(g => g.rightOfStartButton);
+			fixture.Tap(besideStart);
+			Assert.Equal(GameState.PurchaseScreen, fixture.Get(g => g.gameState));
+			fixture.Run(g => g.BackButtonPressed());
+			fixture.Tap(fixture.Get(g => g.MinusLevelSizeButton.DisplayRectangle));
+			fixture.Tap(besideStart);
+			Assert.Equal(GameState.TimeTrialSelect, fixture.Get(g => g.gameState));
+			fixture.Tap(fixture.Get(g => g.PlusLevelSizeButton.DisplayRectangle));
 
 			fixture.Tap(fixture.Get(g => g.StartTimeTrialButton.DisplayRectangle));
 			Assert.Equal(GameState.PurchaseScreen, fixture.Get(g => g.gameState));
