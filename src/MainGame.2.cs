@@ -99,7 +99,7 @@ namespace PathToOblivion
             backgroundColorByte = defaultBackgroundColorByte;
 
             // Load Data from last time
-            IsolatedStorageFile storage = IsolatedStorageFile.GetUserStoreForApplication();
+            using IsolatedStorageFile storage = IsolatedStorageFile.GetUserStoreForApplication();
             if (storage.FileExists("Music"))
             {
                 IsolatedStorageFileStream filestream = null;
@@ -131,10 +131,8 @@ namespace PathToOblivion
                         {
                             MediaPlayer.Volume = 0.0f;
                         }
-                        // The stream is closed only when at least one byte was read, so an empty
-                        // file leaves it open.
-                        filestream.Close();
                     }
+                    filestream.Close();
                 }
             }
             if (storage.FileExists("Background"))
@@ -157,8 +155,8 @@ namespace PathToOblivion
                         // The raw byte is kept as it is, with no scaling; its use as a shade
                         // happens elsewhere.
                         backgroundColorByte = buffer[0];
-                        filestream.Close();
                     }
+                    filestream.Close();
                 }
             }
             if (storage.FileExists("RandomLevelScore"))

@@ -622,7 +622,7 @@ namespace PathToOblivion
                               // Untimed mode adds up the steps of every finished level and saves
                               // the total straight away, overwriting the stored file.
                               randomLevelTotalScore+= totalStepsInLevel;
-                              IsolatedStorageFile userStorage1 = IsolatedStorageFile.GetUserStoreForApplication();
+                              using IsolatedStorageFile userStorage1 = IsolatedStorageFile.GetUserStoreForApplication();
                               using (StreamWriter writer = new StreamWriter(new IsolatedStorageFileStream("RandomLevelScore", FileMode.Create, userStorage1)))
                               {
                                  writer.Write(randomLevelTotalScore);

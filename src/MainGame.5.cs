@@ -10,11 +10,17 @@ namespace PathToOblivion
 {
     public partial class MainGame : Game
     {
+        // One white pixel, made once and tinted to each rectangle's colour
+        private Texture2D rectangleTexture;
+
         private void DrawRectangle(Microsoft.Xna.Framework.Rectangle coords, Microsoft.Xna.Framework.Color color)
         {
-            var rect = new Texture2D(GraphicsDevice, 1, 1);
-            rect.SetData(new[] { color });
-            spriteBatch.Draw(rect, coords, Color.White);
+            if (rectangleTexture == null)
+            {
+                rectangleTexture = new Texture2D(GraphicsDevice, 1, 1);
+                rectangleTexture.SetData(new[] { Color.White });
+            }
+            spriteBatch.Draw(rectangleTexture, coords, color);
         }
 
         public void ConfirmActionMessageBox(string text, Action method)
@@ -370,7 +376,7 @@ namespace PathToOblivion
 
         public void SaveFileWithByte1(string filename, byte b)
         {
-            IsolatedStorageFile savegameStorage = IsolatedStorageFile.GetUserStoreForApplication();
+            using IsolatedStorageFile savegameStorage = IsolatedStorageFile.GetUserStoreForApplication();
             IsolatedStorageFileStream fileStream = null;
             {
                 // FileMode.Create truncates an existing file, so each save fully replaces the
@@ -398,7 +404,7 @@ namespace PathToOblivion
                     firstTimePlaying = false;
                 }
             }
-            IsolatedStorageFile savegameStorage = IsolatedStorageFile.GetUserStoreForApplication(); // Gets the container for the app or the game
+            using IsolatedStorageFile savegameStorage = IsolatedStorageFile.GetUserStoreForApplication(); // Gets the container for the app or the game
             IsolatedStorageFileStream fileStream = null;
             {
                 fileStream = savegameStorage.OpenFile(filename, FileMode.Create);
@@ -435,7 +441,7 @@ namespace PathToOblivion
 
         public void SaveTimeTrialData(byte[] dataset, string filename)
         {
-            IsolatedStorageFile savegameStorage = IsolatedStorageFile.GetUserStoreForApplication(); // Gets the container for the app or the game
+            using IsolatedStorageFile savegameStorage = IsolatedStorageFile.GetUserStoreForApplication(); // Gets the container for the app or the game
             IsolatedStorageFileStream fileStream = null;
             {
                 fileStream = savegameStorage.OpenFile(filename, FileMode.Create);

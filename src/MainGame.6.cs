@@ -216,7 +216,7 @@ namespace PathToOblivion
 			PurchasedText2 = "All content is unlocked";
 
 			// Saved data from the last run
-			IsolatedStorageFile storage = IsolatedStorageFile.GetUserStoreForApplication();
+			using IsolatedStorageFile storage = IsolatedStorageFile.GetUserStoreForApplication();
 			easyLevelData = LoadSavedBytes(storage, "EasyLevelProgress", 8);
 			mediumLevelData = LoadSavedBytes(storage, "MediumLevelProgress", 8);
 			hardLevelData = LoadSavedBytes(storage, "HardLevelProgress", 8);
