@@ -547,10 +547,7 @@ namespace PathToOblivion
                         // This subtracts the time if timed
                         if (timeOn)
                         {
-                           // ElapsedGameTime.Milliseconds is only the millisecond component of the
-                           // TimeSpan, so a frame of one second or longer subtracts less than the
-                           // real elapsed time.
-                           remainingTime -= gameTime.ElapsedGameTime.Milliseconds;
+                           remainingTime -= (float)gameTime.ElapsedGameTime.TotalMilliseconds;
                         }
 
                         // This undos steps and resets the level

@@ -37,7 +37,7 @@ namespace PathToOblivion
 		// Timings in milliseconds
 		public int menuTimeDelay = 300;
 		public int menuTimeDelayOutsidePress = 200;
-		public int pressTimeDelay = 150;
+		public int pressTimeDelay = 400;
 		public int TimeTrialDelay = 300;
 		public int animationTimeDelay1 = 100;
 		public int idleTimeDelay = 150;
@@ -113,6 +113,8 @@ namespace PathToOblivion
 			buttonHeight = screenHeight * .06f;
 			tolerance = screenWidth * .15f;
 			scaleFlavourText = .4f;
+			// Undo held down repeats only once the delay has run out, on the first press too
+			pressTimeCount = pressTimeDelay;
 
 			easyColor = Color.LightGreen;
 			mediumColor = Color.Gold;

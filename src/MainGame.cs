@@ -382,7 +382,7 @@ namespace PathToOblivion {
 
 		public TouchCollection touchCollection;
 		public int TimeTrialLevelsCompleted;
-		public int remainingTime;
+		public float remainingTime;
 
 		public float offsetFromCenterForPlusMinusLevelSize;
 

@@ -132,24 +132,27 @@ namespace PathToOblivion.Tests
 		static readonly MethodInfo addEvent = typeof(TouchPanel).GetMethod("AddEvent", BindingFlags.Static | BindingFlags.NonPublic,
 			null, new[] { typeof(int), typeof(TouchLocationState), typeof(Vector2) }, null);
 
-		// A real finger through the TouchPanel, as on the phone: down for one frame (a tile is
-		// stepped on), lifted the next, and the frame after reads it as a tap
-		public void Touch(float x, float y)
+		// A real finger through the TouchPanel, as on the phone: down for one frame or more (a
+		// tile is stepped on), lifted the next, and the frame after reads it as a tap
+		public void Touch(float x, float y, int heldFrames = 1)
 		{
 			Run(game =>
 			{
 				MainGame.oldState = new TouchCollection();
 				addEvent.Invoke(null, new object[] { 1, TouchLocationState.Pressed, new Vector2(x, y) });
-				game.RunOneFrame();
+				for (int frame = 0; frame < heldFrames; frame++)
+				{
+					game.RunOneFrame();
+				}
 				addEvent.Invoke(null, new object[] { 1, TouchLocationState.Released, new Vector2(x, y) });
 				game.RunOneFrame();
 				game.RunOneFrame();
 			});
 		}
 
-		public void Touch(Rectangle area)
+		public void Touch(Rectangle area, int heldFrames = 1)
 		{
-			Touch(area.Center.X, area.Center.Y);
+			Touch(area.Center.X, area.Center.Y, heldFrames);
 		}
 
 		// A finger drawn along y from one x to another, through the TouchPanel

@@ -53,7 +53,8 @@ namespace PathToOblivion.Tests
 			Assert.NotEqual(new Vector2(teleporter.X, teleporter.Y), to);
 			Assert.Equal(level[teleporter.X, teleporter.Y], level[(int)to.X, (int)to.Y]);
 			Assert.DoesNotContain(level[teleporter.X, teleporter.Y], Steps());
-			fixture.Tap(fixture.Get(g => g.UndoButton.DisplayRectangle));
+			// One tap of a fifth of a second, the game's first, undoes one move
+			fixture.Touch(fixture.Get(g => g.UndoButton.DisplayRectangle), 12);
 			Assert.Equal(before, Steps());
 			Assert.Equal(from, fixture.Get(g => g.playerpos));
 		}

@@ -46,6 +46,13 @@ namespace PathToOblivion.Tests
 			Assert.Equal(GameState.TimeTrialLevel, fixture.Get(g => g.gameState));
 			Assert.InRange(fixture.Get(g => g.remainingTime), 59000, 60000);
 
+			// The clock runs down by the game's time, the fraction of each frame's too
+			GameClock clock = fixture.Get(g => new GameClock(g));
+			float remaining = fixture.Get(g => g.remainingTime);
+			fixture.Frames(60);
+			Assert.InRange(remaining - clock.Milliseconds - fixture.Get(g => g.remainingTime), -1, 1);
+			fixture.Run(g => g.Components.Remove(clock));
+
 			PlayLevel();
 			Assert.Equal(1, fixture.Get(g => g.TimeTrialLevelsCompleted));
 			Assert.Equal(GameState.TimeTrialLevel, fixture.Get(g => g.gameState));
@@ -135,6 +142,22 @@ namespace PathToOblivion.Tests
 
 			fixture.Tap(fixture.Get(g => g.StartTimeTrialButton.DisplayRectangle));
 			Assert.Equal(GameState.PurchaseScreen, fixture.Get(g => g.gameState));
+		}
+
+		// Adds up the game time of every update
+		class GameClock : GameComponent
+		{
+			public double Milliseconds;
+
+			public GameClock(Game game) : base(game)
+			{
+				game.Components.Add(this);
+			}
+
+			public override void Update(GameTime gameTime)
+			{
+				Milliseconds += gameTime.ElapsedGameTime.TotalMilliseconds;
+			}
 		}
 	}
 }
