@@ -262,30 +262,30 @@ namespace PathToOblivion
 
 				//Checks if all 32 main levels are completed.
 				int levelsCompleted = 0;
-				foreach (byte levelCl in easyLevelData)
+				foreach (byte levelState in easyLevelData)
 				{
-					if (levelCl == 1)
+					if (levelState == 1)
 					{
 						levelsCompleted++;
 					}
 				}
-				foreach (byte levelCl in mediumLevelData)
+				foreach (byte levelState in mediumLevelData)
 				{
-					if (levelCl == 1)
+					if (levelState == 1)
 					{
 						levelsCompleted++;
 					}
 				}
-				foreach (byte levelCl in hardLevelData)
+				foreach (byte levelState in hardLevelData)
 				{
-					if (levelCl == 1)
+					if (levelState == 1)
 					{
 						levelsCompleted++;
 					}
 				}
-				foreach (byte levelCl in bonusLevelData)
+				foreach (byte levelState in bonusLevelData)
 				{
-					if (levelCl == 1)
+					if (levelState == 1)
 					{
 						levelsCompleted++;
 					}
@@ -296,7 +296,7 @@ namespace PathToOblivion
 				{
 					NotificationMessageBox("Very impressive!\nCongratulations on clearing the main levels.");
 					allComplete = 1;
-					SaveFileWithByte1 ("AllComplete", 1);
+					SaveFileWithByte ("AllComplete", 1);
 				}
 				break;
 

@@ -78,7 +78,7 @@ namespace PathToOblivion
             }
         }
 
-        public void DrawAchievement(Achievement achievement, Rectangle rectangle1)
+        public void DrawAchievement(Achievement achievement, Rectangle rectangle)
         {
             Texture2D backgroundTexture = lightBlueTexture;
             if (achievement.conditionMet)
@@ -86,39 +86,39 @@ namespace PathToOblivion
                 backgroundTexture = yellowTexture;
             }
 
-            spriteBatch.Draw(backgroundTexture, rectangle1, Color.White);  //draw the background image with the light texture in background  
+            spriteBatch.Draw(backgroundTexture, rectangle, Color.White);  //draw the background image with the light texture in background  
 
             SpriteFont textFont = boldFont;
             // The name is scaled to three quarters of half the row height and placed so it ends at
             // the row's middle. The description then starts at the middle, below it.
-            float scale1 = rectangle1.Height / textFont.MeasureString(achievement.name).Y / 2 * 0.75f;
-            spriteBatch.DrawString(textFont, achievement.name, new Vector2(rectangle1.X + buffer * 2, rectangle1.Y + rectangle1.Height / 2 - textFont.MeasureString(achievement.name).Y * scale1), Color.Black, 0f, new Vector2(0.0f, 0.0f), scale1, SpriteEffects.None, 0f);
+            float nameScale = rectangle.Height / textFont.MeasureString(achievement.name).Y / 2 * 0.75f;
+            spriteBatch.DrawString(textFont, achievement.name, new Vector2(rectangle.X + buffer * 2, rectangle.Y + rectangle.Height / 2 - textFont.MeasureString(achievement.name).Y * nameScale), Color.Black, 0f, new Vector2(0.0f, 0.0f), nameScale, SpriteEffects.None, 0f);
 
             textFont = font;
-            float scale2 = rectangle1.Height / textFont.MeasureString(achievement.description).Y / 2 * 0.75f;
-            spriteBatch.DrawString(textFont, achievement.description, new Vector2(rectangle1.X + buffer * 2, rectangle1.Y + rectangle1.Height / 2), Color.Black, 0f, new Vector2(0.0f, 0.0f), scale2, SpriteEffects.None, 0f);
+            float descriptionScale = rectangle.Height / textFont.MeasureString(achievement.description).Y / 2 * 0.75f;
+            spriteBatch.DrawString(textFont, achievement.description, new Vector2(rectangle.X + buffer * 2, rectangle.Y + rectangle.Height / 2), Color.Black, 0f, new Vector2(0.0f, 0.0f), descriptionScale, SpriteEffects.None, 0f);
 
             // The points use the full row height rather than half, and are right-aligned inside
             // the buffer and vertically centred.
-            float scale = rectangle1.Height / textFont.MeasureString(achievement.points.ToString()).Y * 0.75f;
-            spriteBatch.DrawString(textFont, achievement.points.ToString(), new Vector2(rectangle1.X + rectangle1.Width - textFont.MeasureString(achievement.points.ToString()).X * scale - buffer * 2, rectangle1.Y + (rectangle1.Height - textFont.MeasureString(achievement.points.ToString()).Y * scale) / 2), Color.Black, 0f, new Vector2(0.0f, 0.0f), scale, SpriteEffects.None, 0f);
+            float pointsScale = rectangle.Height / textFont.MeasureString(achievement.points.ToString()).Y * 0.75f;
+            spriteBatch.DrawString(textFont, achievement.points.ToString(), new Vector2(rectangle.X + rectangle.Width - textFont.MeasureString(achievement.points.ToString()).X * pointsScale - buffer * 2, rectangle.Y + (rectangle.Height - textFont.MeasureString(achievement.points.ToString()).Y * pointsScale) / 2), Color.Black, 0f, new Vector2(0.0f, 0.0f), pointsScale, SpriteEffects.None, 0f);
         }
 
-        public void DrawButtonRightImage(Button abc)
+        public void DrawButtonRightImage(Button button)
         {
-            if (abc.rightImage != null)
+            if (button.rightImage != null)
             {
                 // The right image takes the last quarter of the button, inset by the buffer on
                 // each side.
-                spriteBatch.Draw(abc.rightImage, new Rectangle((int)(abc.DisplayRectangle.Right - abc.DisplayRectangle.Width / 4f + buffer), (int)(abc.DisplayRectangle.Y + buffer), (int)(abc.DisplayRectangle.Width / 4f - buffer * 2), (int)(abc.DisplayRectangle.Height - buffer * 2)), Color.White);
+                spriteBatch.Draw(button.rightImage, new Rectangle((int)(button.DisplayRectangle.Right - button.DisplayRectangle.Width / 4f + buffer), (int)(button.DisplayRectangle.Y + buffer), (int)(button.DisplayRectangle.Width / 4f - buffer * 2), (int)(button.DisplayRectangle.Height - buffer * 2)), Color.White);
             }
         }
 
-        public void DrawButtonRightImage(Button abc, Color tint)
+        public void DrawButtonRightImage(Button button, Color tint)
         {
-            if (abc.rightImage != null)
+            if (button.rightImage != null)
             {
-                spriteBatch.Draw(abc.rightImage, new Rectangle((int)(abc.DisplayRectangle.Right - abc.DisplayRectangle.Width / 4f + buffer), (int)(abc.DisplayRectangle.Y + buffer), (int)(abc.DisplayRectangle.Width / 4f - buffer * 2), (int)(abc.DisplayRectangle.Height - buffer * 2)), tint);
+                spriteBatch.Draw(button.rightImage, new Rectangle((int)(button.DisplayRectangle.Right - button.DisplayRectangle.Width / 4f + buffer), (int)(button.DisplayRectangle.Y + buffer), (int)(button.DisplayRectangle.Width / 4f - buffer * 2), (int)(button.DisplayRectangle.Height - buffer * 2)), tint);
             }
         }
 
@@ -141,89 +141,89 @@ namespace PathToOblivion
             spriteBatch.Draw(texture, new Rectangle((int)(GraphicsDevice.Viewport.Width - imageSize - bufferLarger), (int)(bufferLarger), (int)imageSize, (int)imageSize), tint);
         }
 
-        public void DrawButton(Button abc)
+        public void DrawButton(Button button)
         {
-            if (abc.isActive)
+            if (button.isActive)
             {
-                spriteBatch.Draw(abc.image, abc.DisplayRectangle, abc.ButtonTint);
-                DrawButtonRightImage(abc);
+                spriteBatch.Draw(button.image, button.DisplayRectangle, button.ButtonTint);
+                DrawButtonRightImage(button);
             }
             else
             {
                 // Inactive buttons are drawn grey, ignoring their own tint.
-                spriteBatch.Draw(abc.image, abc.DisplayRectangle, Color.Gray);
-                DrawButtonRightImage(abc, Color.Gray);
+                spriteBatch.Draw(button.image, button.DisplayRectangle, Color.Gray);
+                DrawButtonRightImage(button, Color.Gray);
             }
 
-            SpriteFont tmpFont = font;
-            if (abc.isBold)
+            SpriteFont buttonFont = font;
+            if (button.isBold)
             {
-                tmpFont = boldFont;
+                buttonFont = boldFont;
             }
-            DrawStringInButton(spriteBatch, tmpFont, abc.text, abc.DisplayRectangle, abc.TextColor);
+            DrawStringInButton(spriteBatch, buttonFont, button.text, button.DisplayRectangle, button.TextColor);
         }
 
-        public void DrawButton(Button abc, float scale)
+        public void DrawButton(Button button, float scale)
         {
-            SpriteFont tmpFont = font;
-            if (abc.isBold)
+            SpriteFont buttonFont = font;
+            if (button.isBold)
             {
-                tmpFont = boldFont;
+                buttonFont = boldFont;
             }
-            if (abc.isActive)
+            if (button.isActive)
             {
-                spriteBatch.Draw(abc.image, abc.DisplayRectangle, abc.ButtonTint);
-                DrawButtonRightImage(abc);
-                DrawStringInButton(spriteBatch, tmpFont, abc.text, abc.DisplayRectangle, abc.TextColor, scale);
+                spriteBatch.Draw(button.image, button.DisplayRectangle, button.ButtonTint);
+                DrawButtonRightImage(button);
+                DrawStringInButton(spriteBatch, buttonFont, button.text, button.DisplayRectangle, button.TextColor, scale);
             }
             else
             {
-                spriteBatch.Draw(abc.image, abc.DisplayRectangle, Color.Gray);
-                DrawButtonRightImage(abc, Color.Gray);
+                spriteBatch.Draw(button.image, button.DisplayRectangle, Color.Gray);
+                DrawButtonRightImage(button, Color.Gray);
                 // In this version, inactive buttons also get grey text, unlike the plain
                 // DrawButton.
-                DrawStringInButton(spriteBatch, tmpFont, abc.text, abc.DisplayRectangle, Color.Gray, scale);
+                DrawStringInButton(spriteBatch, buttonFont, button.text, button.DisplayRectangle, Color.Gray, scale);
             }
         }
 
-        public void DrawButton(Button abc, Color tint)
+        public void DrawButton(Button button, Color tint)
         {
             // The given tint is used whether or not the button is active.
-            spriteBatch.Draw(abc.image, abc.DisplayRectangle, tint);
-            DrawButtonRightImage(abc);
-            SpriteFont tmpFont = font;
-            if (abc.isBold)
+            spriteBatch.Draw(button.image, button.DisplayRectangle, tint);
+            DrawButtonRightImage(button);
+            SpriteFont buttonFont = font;
+            if (button.isBold)
             {
-                tmpFont = boldFont;
+                buttonFont = boldFont;
             }
-            DrawStringInButton(spriteBatch, tmpFont, abc.text, abc.DisplayRectangle, abc.TextColor);
+            DrawStringInButton(spriteBatch, buttonFont, button.text, button.DisplayRectangle, button.TextColor);
         }
 
-        public void DrawButton(Button abc, SpriteFont fontOverride)
+        public void DrawButton(Button button, SpriteFont fontOverride)
         {
-            SpriteFont tmpFont = fontOverride;
+            SpriteFont buttonFont = fontOverride;
             // Bold buttons always use boldFont, so the override applies only to non-bold buttons.
-            if (abc.isBold)
+            if (button.isBold)
             {
-                tmpFont = boldFont;
+                buttonFont = boldFont;
             }
-            if (abc.isActive)
+            if (button.isActive)
             {
-                spriteBatch.Draw(abc.image, abc.DisplayRectangle, abc.ButtonTint);
-                DrawButtonRightImage(abc);
-                DrawStringInButton(spriteBatch, tmpFont, abc.text, abc.DisplayRectangle, abc.TextColor);
+                spriteBatch.Draw(button.image, button.DisplayRectangle, button.ButtonTint);
+                DrawButtonRightImage(button);
+                DrawStringInButton(spriteBatch, buttonFont, button.text, button.DisplayRectangle, button.TextColor);
             }
             else
             {
-                spriteBatch.Draw(abc.image, abc.DisplayRectangle, Color.Gray);
-                DrawButtonRightImage(abc, Color.Gray);
-                DrawStringInButton(spriteBatch, tmpFont, abc.text, abc.DisplayRectangle, Color.Gray);
+                spriteBatch.Draw(button.image, button.DisplayRectangle, Color.Gray);
+                DrawButtonRightImage(button, Color.Gray);
+                DrawStringInButton(spriteBatch, buttonFont, button.text, button.DisplayRectangle, Color.Gray);
             }
         }
 
-        public void DrawButtonString(Button abc)
+        public void DrawButtonString(Button button)
         {
-            DrawStringInButton(spriteBatch, font, abc.text, abc.DisplayRectangle, abc.TextColor);
+            DrawStringInButton(spriteBatch, font, button.text, button.DisplayRectangle, button.TextColor);
         }
 
         public void DrawStringHorizontalCentered(SpriteFont font, string textToDraw, float scaleTextAsFractionOfScreenHeight, float yPositionStartInScreenHeights, Color color)
@@ -281,8 +281,7 @@ namespace PathToOblivion
                 scale = availableSpaceHeight / font.MeasureString(textToDraw).Y;
             }
 
-            Rectangle abc = new Rectangle((int)(GraphicsDevice.Viewport.Width * centerofTextinScreenWidth - font.MeasureString(textToDraw).X * scale / 2), (int)(GraphicsDevice.Viewport.Height - yPos), (int)(font.MeasureString(textToDraw).X * scale), (int)(font.MeasureString(textToDraw).Y * scale));
-            return abc;
+            return new Rectangle((int)(GraphicsDevice.Viewport.Width * centerofTextinScreenWidth - font.MeasureString(textToDraw).X * scale / 2), (int)(GraphicsDevice.Viewport.Height - yPos), (int)(font.MeasureString(textToDraw).X * scale), (int)(font.MeasureString(textToDraw).Y * scale));
         }
 
         public void DrawHeader(string textToDraw)
@@ -374,7 +373,7 @@ namespace PathToOblivion
             return (GraphicsDevice.Viewport.Height * positionInScreenHeights);
         }
 
-        public void SaveFileWithByte1(string filename, byte b)
+        public void SaveFileWithByte(string filename, byte b)
         {
             using IsolatedStorageFile savegameStorage = IsolatedStorageFile.GetUserStoreForApplication();
             IsolatedStorageFileStream fileStream = null;
@@ -428,11 +427,11 @@ namespace PathToOblivion
             SaveProgress(hardLevelData, "HardLevelProgress", false);
             bonusLevelData = new byte[8];
             SaveProgress(bonusLevelData, "BonusLevelProgress", false);
-            SaveFileWithByte1("MediumUnlocked", 0);
+            SaveFileWithByte("MediumUnlocked", 0);
             mediumUnlocked = 0;
-            SaveFileWithByte1("HardUnlocked", 0);
+            SaveFileWithByte("HardUnlocked", 0);
             hardUnlocked = 0;
-            SaveFileWithByte1("AllComplete", 0);
+            SaveFileWithByte("AllComplete", 0);
             allComplete = 0;
             // The buttons are refreshed only after every flag and file is reset, so they reflect
             // the cleared state.

@@ -39,7 +39,7 @@ namespace PathToOblivion
 		public int menuTimeDelayOutsidePress = 200;
 		public int pressTimeDelay = 400;
 		public int TimeTrialDelay = 300;
-		public int animationTimeDelay1 = 100;
+		public int animationTimeDelay = 100;
 		public int idleTimeDelay = 150;
 		public int achievementTimeShown = 2500;
 		public int redBorderFlashTime = 500;

@@ -110,12 +110,12 @@ namespace PathToOblivion
 			if (mediumUnlocked != 1 && Cleared(easyLevelData) >= 5)
 			{
 				mediumUnlocked = 1;
-				SaveFileWithByte1("MediumUnlocked", 1);
+				SaveFileWithByte("MediumUnlocked", 1);
 			}
 			if (hardUnlocked != 1 && Cleared(mediumLevelData) >= 5)
 			{
 				hardUnlocked = 1;
-				SaveFileWithByte1("HardUnlocked", 1);
+				SaveFileWithByte("HardUnlocked", 1);
 			}
 			EasyButton.isActive = true;
 			MediumButton.isActive = mediumUnlocked == 1;

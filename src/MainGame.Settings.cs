@@ -70,7 +70,7 @@ namespace PathToOblivion
 			if (volumeByte != savedMusicByte)
 			{
 				savedMusicByte = volumeByte;
-				SaveFileWithByte1("Music", volumeByte);
+				SaveFileWithByte("Music", volumeByte);
 			}
 		}
 
@@ -80,7 +80,7 @@ namespace PathToOblivion
 			if (backgroundColorByte != savedBackgroundByte)
 			{
 				savedBackgroundByte = backgroundColorByte;
-				SaveFileWithByte1("Background", backgroundColorByte);
+				SaveFileWithByte("Background", backgroundColorByte);
 			}
 		}
 	}

@@ -394,8 +394,8 @@ namespace PathToOblivion
                      // Maps the touch fraction linearly onto the brightness range. For example,
                      // halfway along a 40..200 range gives 120. The byte cast truncates the
                      // fraction.
-                     float test = (((float)mouseX - BackgroundToggleFullBar.DisplayRectangle.X) / BackgroundToggleFullBar.DisplayRectangle.Width) * (maxBrightnessByte - minBrightnessByte) + minBrightnessByte;
-                     backgroundColorByte = (byte)test;
+                     float brightness = (((float)mouseX - BackgroundToggleFullBar.DisplayRectangle.X) / BackgroundToggleFullBar.DisplayRectangle.Width) * (maxBrightnessByte - minBrightnessByte) + minBrightnessByte;
+                     backgroundColorByte = (byte)brightness;
                      UpdateBackgroundToggleCurrentVolume();
                   }
 
@@ -619,8 +619,8 @@ namespace PathToOblivion
                               // Untimed mode adds up the steps of every finished level and saves
                               // the total straight away, overwriting the stored file.
                               randomLevelTotalScore+= totalStepsInLevel;
-                              using IsolatedStorageFile userStorage1 = IsolatedStorageFile.GetUserStoreForApplication();
-                              using (StreamWriter writer = new StreamWriter(new IsolatedStorageFileStream("RandomLevelScore", FileMode.Create, userStorage1)))
+                              using IsolatedStorageFile userStorage = IsolatedStorageFile.GetUserStoreForApplication();
+                              using (StreamWriter writer = new StreamWriter(new IsolatedStorageFileStream("RandomLevelScore", FileMode.Create, userStorage)))
                               {
                                  writer.Write(randomLevelTotalScore);
                               }
@@ -660,13 +660,13 @@ namespace PathToOblivion
                   {
                      // animation
 
-                     if (animationTimeCount1 < animationTimeDelay1)
+                     if (animationTimeCount < animationTimeDelay)
                      {
-                        animationTimeCount1 += gameTime.ElapsedGameTime.Milliseconds;
+                        animationTimeCount += gameTime.ElapsedGameTime.Milliseconds;
                      }
                      else
                      {
-                        animationTimeCount1 = 0;
+                        animationTimeCount = 0;
                         fireworks1.Update();
                         fireworks2.Update();
                         fireworks3.Update();
@@ -694,13 +694,13 @@ namespace PathToOblivion
                case GameState.RandomLevelCompleted:
                   {
                      // animation
-                     if (animationTimeCount1 < animationTimeDelay1)
+                     if (animationTimeCount < animationTimeDelay)
                      {
-                        animationTimeCount1 += gameTime.ElapsedGameTime.Milliseconds;
+                        animationTimeCount += gameTime.ElapsedGameTime.Milliseconds;
                      }
                      else
                      {
-                        animationTimeCount1 = 0;
+                        animationTimeCount = 0;
                         fireworks1.Update();
                         fireworks2.Update();
                      }
@@ -774,13 +774,13 @@ namespace PathToOblivion
 
                   // animation
 
-                  if (animationTimeCount1 < animationTimeDelay1)
+                  if (animationTimeCount < animationTimeDelay)
                   {
-                     animationTimeCount1 += gameTime.ElapsedGameTime.Milliseconds;
+                     animationTimeCount += gameTime.ElapsedGameTime.Milliseconds;
                   }
                   else
                   {
-                     animationTimeCount1 = 0;
+                     animationTimeCount = 0;
                      fireworks1.Update();
                      if (levelSet != LevelSet.Easy)
                      {
@@ -917,11 +917,11 @@ namespace PathToOblivion
                         {
                            // The touch height as a fraction of the screen. Swipes that lie within
                            // the row of level-set buttons are not treated as page swipes.
-                           float tempHeight = oldState[0].Position.Y / GraphicsDevice.Viewport.Height;
+                           float touchHeight = oldState[0].Position.Y / GraphicsDevice.Viewport.Height;
                            // we don't want to go to the next page if it's not active
                            if (dragCounter < -tolerance &&
-                              (tempHeight < rowheight ||
-                              tempHeight > (rowheight + (float)EasyButton.DisplayRectangle.Height / GraphicsDevice.Viewport.Height)))
+                              (touchHeight < rowheight ||
+                              touchHeight > (rowheight + (float)EasyButton.DisplayRectangle.Height / GraphicsDevice.Viewport.Height)))
                            {
                               gameState = GameState.SelectLevelScreen;
                               if (levelSet == LevelSet.Easy)
@@ -960,8 +960,8 @@ namespace PathToOblivion
                            }
                            // we don't want to go to a next page if it's not active
                            else if (dragCounter > tolerance &&
-                              (tempHeight < rowheight ||
-                              tempHeight > (rowheight + (float)EasyButton.DisplayRectangle.Height / GraphicsDevice.Viewport.Height)))
+                              (touchHeight < rowheight ||
+                              touchHeight > (rowheight + (float)EasyButton.DisplayRectangle.Height / GraphicsDevice.Viewport.Height)))
                            {
                               gameState = GameState.SelectLevelScreen;
                               if (levelSet == LevelSet.Bonus)

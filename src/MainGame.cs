@@ -38,7 +38,7 @@ namespace PathToOblivion {
 		public Song song;
 		public static SoundEffect tileSteppedOn;
 
-		public int animationTimeCount1 = 0;
+		public int animationTimeCount = 0;
 		public int menuTimeCountOutsidePress = 0;
 		/// <summary>
 		/// Starts at -1 rather than 0, so any code testing this value treats -1 as distinct from a
