@@ -107,7 +107,7 @@ namespace PathToOblivion
                 {
                     filestream = storage.OpenFile("Music", FileMode.Open);
                 }
-                catch (IsolatedStorageException e)
+                catch (IsolatedStorageException)
                 {
                     NotificationMessageBox("Error with loading/saving.\nPlease contact support@gamestudio.example.");
                 }
@@ -124,7 +124,7 @@ namespace PathToOblivion
                         musicVolumeByte = buffer[0];
                         // The stored byte maps 0..255 onto the player's 0.0..1.0 volume range; for
                         // example, a byte of 128 gives a volume of about 0.502.
-                        MediaPlayer.Volume = (float)musicVolumeByte / 255.0f;
+                        MediaPlayer.Volume = musicVolumeByte / 255.0f;
                         // Any value at or below 0.05 (a byte of 12 or less) is snapped to exactly
                         // zero so a nearly empty slider is fully muted.
                         if (MediaPlayer.Volume <= 0.05f)
@@ -142,7 +142,7 @@ namespace PathToOblivion
                 {
                     filestream = storage.OpenFile("Background", FileMode.Open);
                 }
-                catch (IsolatedStorageException e)
+                catch (IsolatedStorageException)
                 {
                     NotificationMessageBox("Error with loading/saving.\nPlease contact support@gamestudio.example.");
                 }

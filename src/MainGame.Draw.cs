@@ -348,11 +348,11 @@ namespace PathToOblivion
 					// remainingTime is in milliseconds and is rounded up to whole seconds, so the
 					// clock shows 0:01 until time is fully gone. For example, 65200 ms rounds up
 					// to 66 s and is shown as "1:06".
-					if (Math.Ceiling((double)(remainingTime / 1000f)) % 60 < 10)
+					if (Math.Ceiling(remainingTime / 1000f) % 60 < 10)
 					{
 						zeroIfSingleDigitString = "0";
 					}
-					DrawStringHorizontalCentered (headerFont, ((int)(Math.Ceiling((double)(remainingTime / 1000f))) / 60) + ":" + zeroIfSingleDigitString + Math.Ceiling((double)(remainingTime / 1000f)) % 60, .1f,
+					DrawStringHorizontalCentered (headerFont, ((int)(Math.Ceiling(remainingTime / 1000f)) / 60) + ":" + zeroIfSingleDigitString + Math.Ceiling(remainingTime / 1000f) % 60, .1f,
 						titleShadingHeight, timeTrialHeaderColor);
 				}
 				else
@@ -440,7 +440,7 @@ namespace PathToOblivion
 					DrawRectangle (rectangleExcludingHeader, backgroundColor);
 				}
 
-				spriteBatch.Draw (pureWhiteTexture, rectangleExcludingHeader, new Color (0, 0, 0));
+				spriteBatch.Draw (pureWhiteTexture, rectangleExcludingHeader, Color.Black);
 				DrawButton (SettingsButton, headerFont);
 				DrawButton (SelectLevelButton, headerFont);
 				DrawButton (TimeTrialButton, headerFont);
@@ -705,7 +705,7 @@ namespace PathToOblivion
 					// The pitch rises as the level empties. For example, with 20 total steps and 5
 					// remaining, the pitch is 1 - 5/20 = 0.75. It is 0 on the first step of a full
 					// level and approaches 1 near the end.
-					tileSteppedOn.Play (1, 1 - ((float)remainingStepsInLevel / (float)totalStepsInLevel), 0);
+					tileSteppedOn.Play (1, 1 - ((float)remainingStepsInLevel / totalStepsInLevel), 0);
 				}
 			}
 		}

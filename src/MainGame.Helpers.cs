@@ -13,7 +13,7 @@ namespace PathToOblivion
         // One white pixel, made once and tinted to each rectangle's colour
         private Texture2D rectangleTexture;
 
-        private void DrawRectangle(Microsoft.Xna.Framework.Rectangle coords, Microsoft.Xna.Framework.Color color)
+        private void DrawRectangle(Rectangle coords, Color color)
         {
             if (rectangleTexture == null)
             {
@@ -56,7 +56,7 @@ namespace PathToOblivion
             drawPosition.X = ((boundaries.Width - calculated_text_sizeX) / 2 + boundaries.X);
             drawPosition.Y = ((boundaries.Height - calculated_text_sizeY) / 2 + boundaries.Y);
             float layerDepth = 0f;
-            Vector2 origin = new Vector2(0.0f, 0.0f);
+            Vector2 origin = Vector2.Zero;
             float rotation = 0.0f;
             SpriteEffects spriteEffects = SpriteEffects.None;
             spriteBatch.DrawString(font, strToDraw, drawPosition, buttonTextColor, rotation, origin, scale, spriteEffects, layerDepth);
@@ -92,16 +92,16 @@ namespace PathToOblivion
             // The name is scaled to three quarters of half the row height and placed so it ends at
             // the row's middle. The description then starts at the middle, below it.
             float nameScale = rectangle.Height / textFont.MeasureString(achievement.name).Y / 2 * 0.75f;
-            spriteBatch.DrawString(textFont, achievement.name, new Vector2(rectangle.X + buffer * 2, rectangle.Y + rectangle.Height / 2 - textFont.MeasureString(achievement.name).Y * nameScale), Color.Black, 0f, new Vector2(0.0f, 0.0f), nameScale, SpriteEffects.None, 0f);
+            spriteBatch.DrawString(textFont, achievement.name, new Vector2(rectangle.X + buffer * 2, rectangle.Y + rectangle.Height / 2 - textFont.MeasureString(achievement.name).Y * nameScale), Color.Black, 0f, Vector2.Zero, nameScale, SpriteEffects.None, 0f);
 
             textFont = font;
             float descriptionScale = rectangle.Height / textFont.MeasureString(achievement.description).Y / 2 * 0.75f;
-            spriteBatch.DrawString(textFont, achievement.description, new Vector2(rectangle.X + buffer * 2, rectangle.Y + rectangle.Height / 2), Color.Black, 0f, new Vector2(0.0f, 0.0f), descriptionScale, SpriteEffects.None, 0f);
+            spriteBatch.DrawString(textFont, achievement.description, new Vector2(rectangle.X + buffer * 2, rectangle.Y + rectangle.Height / 2), Color.Black, 0f, Vector2.Zero, descriptionScale, SpriteEffects.None, 0f);
 
             // The points use the full row height rather than half, and are right-aligned inside
             // the buffer and vertically centred.
             float pointsScale = rectangle.Height / textFont.MeasureString(achievement.points.ToString()).Y * 0.75f;
-            spriteBatch.DrawString(textFont, achievement.points.ToString(), new Vector2(rectangle.X + rectangle.Width - textFont.MeasureString(achievement.points.ToString()).X * pointsScale - buffer * 2, rectangle.Y + (rectangle.Height - textFont.MeasureString(achievement.points.ToString()).Y * pointsScale) / 2), Color.Black, 0f, new Vector2(0.0f, 0.0f), pointsScale, SpriteEffects.None, 0f);
+            spriteBatch.DrawString(textFont, achievement.points.ToString(), new Vector2(rectangle.X + rectangle.Width - textFont.MeasureString(achievement.points.ToString()).X * pointsScale - buffer * 2, rectangle.Y + (rectangle.Height - textFont.MeasureString(achievement.points.ToString()).Y * pointsScale) / 2), Color.Black, 0f, Vector2.Zero, pointsScale, SpriteEffects.None, 0f);
         }
 
         public void DrawButtonRightImage(Button button)
@@ -124,7 +124,7 @@ namespace PathToOblivion
 
         public void DrawHeaderLeftImage(Texture2D texture)
         {
-            spriteBatch.Draw(texture, new Rectangle((int)(bufferLarger), (int)(bufferLarger), (int)(titleShadingHeight * GraphicsDevice.Viewport.Height - bufferLarger * 2), (int)(titleShadingHeight * GraphicsDevice.Viewport.Height - bufferLarger * 2)), Color.White);
+            spriteBatch.Draw(texture, new Rectangle((int)bufferLarger, (int)bufferLarger, (int)(titleShadingHeight * GraphicsDevice.Viewport.Height - bufferLarger * 2), (int)(titleShadingHeight * GraphicsDevice.Viewport.Height - bufferLarger * 2)), Color.White);
         }
 
         public void DrawHeaderRightImage(Texture2D texture)
@@ -132,13 +132,13 @@ namespace PathToOblivion
             // The image is a square as tall as the title bar minus the larger buffer top and
             // bottom.
             float imageSize = (titleShadingHeight * GraphicsDevice.Viewport.Height - bufferLarger * 2);
-            spriteBatch.Draw(texture, new Rectangle((int)(GraphicsDevice.Viewport.Width - imageSize - bufferLarger), (int)(bufferLarger), (int)imageSize, (int)imageSize), Color.White);
+            spriteBatch.Draw(texture, new Rectangle((int)(GraphicsDevice.Viewport.Width - imageSize - bufferLarger), (int)bufferLarger, (int)imageSize, (int)imageSize), Color.White);
         }
 
         public void DrawHeaderRightImage(Texture2D texture, Color tint)
         {
             float imageSize = (titleShadingHeight * GraphicsDevice.Viewport.Height - bufferLarger * 2);
-            spriteBatch.Draw(texture, new Rectangle((int)(GraphicsDevice.Viewport.Width - imageSize - bufferLarger), (int)(bufferLarger), (int)imageSize, (int)imageSize), tint);
+            spriteBatch.Draw(texture, new Rectangle((int)(GraphicsDevice.Viewport.Width - imageSize - bufferLarger), (int)bufferLarger, (int)imageSize, (int)imageSize), tint);
         }
 
         public void DrawButton(Button button)
@@ -229,7 +229,7 @@ namespace PathToOblivion
         public void DrawStringHorizontalCentered(SpriteFont font, string textToDraw, float scaleTextAsFractionOfScreenHeight, float yPositionStartInScreenHeights, Color color)
         {
             float scale = scaleTextAsFractionOfScreenHeight * GraphicsDevice.Viewport.Height / font.MeasureString(textToDraw).Y;
-            spriteBatch.DrawString(font, textToDraw, new Vector2((GraphicsDevice.Viewport.Width - font.MeasureString(textToDraw).X * scale) / 2, GraphicsDevice.Viewport.Height * yPositionStartInScreenHeights), color, 0f, new Vector2(0.0f, 0.0f), scale, SpriteEffects.None, 0f);
+            spriteBatch.DrawString(font, textToDraw, new Vector2((GraphicsDevice.Viewport.Width - font.MeasureString(textToDraw).X * scale) / 2, GraphicsDevice.Viewport.Height * yPositionStartInScreenHeights), color, 0f, Vector2.Zero, scale, SpriteEffects.None, 0f);
         }
 
         public void DrawStringFullScreenHorizontally(SpriteFont font, string textToDraw, float yPositionStartInScreenHeights, Color color)
@@ -237,13 +237,13 @@ namespace PathToOblivion
             // The text is stretched to the full width minus the buffers, so its height follows the
             // string length.
             float scale = (GraphicsDevice.Viewport.Width - buffer * 2) / font.MeasureString(textToDraw).X;
-            spriteBatch.DrawString(font, textToDraw, new Vector2(buffer, GraphicsDevice.Viewport.Height * yPositionStartInScreenHeights), color, 0f, new Vector2(0.0f, 0.0f), scale, SpriteEffects.None, 0f);
+            spriteBatch.DrawString(font, textToDraw, new Vector2(buffer, GraphicsDevice.Viewport.Height * yPositionStartInScreenHeights), color, 0f, Vector2.Zero, scale, SpriteEffects.None, 0f);
         }
 
         public void DrawStringLeftAligned(SpriteFont font, string textToDraw, float scaleTextAsFractionOfScreenHeight, float yPositionStartInScreenHeights, Color color)
         {
             float scale = scaleTextAsFractionOfScreenHeight * GraphicsDevice.Viewport.Height / font.MeasureString(textToDraw).Y;
-            spriteBatch.DrawString(font, textToDraw, new Vector2(buffer, GraphicsDevice.Viewport.Height * yPositionStartInScreenHeights), color, 0f, new Vector2(0.0f, 0.0f), scale, SpriteEffects.None, 0f);
+            spriteBatch.DrawString(font, textToDraw, new Vector2(buffer, GraphicsDevice.Viewport.Height * yPositionStartInScreenHeights), color, 0f, Vector2.Zero, scale, SpriteEffects.None, 0f);
         }
 
         public float ScaleStringCenteredAndReturnX(SpriteFont font, string textToDraw, float scaleTextAsFractionOfScreenHeight)
@@ -264,7 +264,7 @@ namespace PathToOblivion
             float availableScreenWidth = textWidth * GraphicsDevice.Viewport.Width;
             // The text is stretched to half the screen width, whatever its height.
             float scale = availableScreenWidth / font.MeasureString(textToDraw).X;
-            spriteBatch.DrawString(font, textToDraw, new Vector2(GraphicsDevice.Viewport.Width * centerofTextinScreenWidth - font.MeasureString(textToDraw).X * scale / 2, GraphicsDevice.Viewport.Height - yPos), color, 0f, new Vector2(0.0f, 0.0f), scale, SpriteEffects.None, 0f);
+            spriteBatch.DrawString(font, textToDraw, new Vector2(GraphicsDevice.Viewport.Width * centerofTextinScreenWidth - font.MeasureString(textToDraw).X * scale / 2, GraphicsDevice.Viewport.Height - yPos), color, 0f, Vector2.Zero, scale, SpriteEffects.None, 0f);
         }
 
         public Rectangle CreateInstructionsBox(string textToDraw, float centerofTextinScreenWidth, int emptyTilesOffset)
@@ -291,8 +291,7 @@ namespace PathToOblivion
             // Dividing by two again places the text top at a quarter of the bar height, so
             // half-bar-high text sits centred in the bar.
             float yPositionStart = barHeight / 4 * 2;
-            SpriteFont font = headerFont;
-            DrawStringHorizontalCentered(font, textToDraw, scaleTextAsFraction, yPositionStart / 2, Color.White);
+            DrawStringHorizontalCentered(headerFont, textToDraw, scaleTextAsFraction, yPositionStart / 2, Color.White);
         }
 
         public void DrawHeader(string textToDraw, Color color)
@@ -300,26 +299,24 @@ namespace PathToOblivion
             float barHeight = titleShadingHeight;
             float scaleTextAsFraction = barHeight / 2;
             float yPositionStart = barHeight / 4 * 2;
-            SpriteFont font = headerFont;
-            DrawStringHorizontalCentered(font, textToDraw, scaleTextAsFraction, yPositionStart / 2, color);
+            DrawStringHorizontalCentered(headerFont, textToDraw, scaleTextAsFraction, yPositionStart / 2, color);
         }
 
         public void DrawLevelHeader(string textToDraw, position textAlignment, Color color)
         {
-            SpriteFont font = headerFont;
             // Header text is exactly one button height tall, inset by the buffer from the top.
-            float scale = buttonHeight / font.MeasureString(textToDraw).Y;
+            float scale = buttonHeight / headerFont.MeasureString(textToDraw).Y;
             if (textAlignment == position.Left)
             {
-                spriteBatch.DrawString(font, textToDraw, new Vector2(buffer, buffer), color, 0f, new Vector2(0.0f, 0.0f), scale, SpriteEffects.None, 0f);
+                spriteBatch.DrawString(headerFont, textToDraw, new Vector2(buffer, buffer), color, 0f, Vector2.Zero, scale, SpriteEffects.None, 0f);
             }
             else if (textAlignment == position.Centre)
             {
-                spriteBatch.DrawString(font, textToDraw, new Vector2((GraphicsDevice.Viewport.Width - font.MeasureString(textToDraw).X * scale) * 0.5f, buffer), color, 0f, new Vector2(0.0f, 0.0f), scale, SpriteEffects.None, 0f);
+                spriteBatch.DrawString(headerFont, textToDraw, new Vector2((GraphicsDevice.Viewport.Width - headerFont.MeasureString(textToDraw).X * scale) * 0.5f, buffer), color, 0f, Vector2.Zero, scale, SpriteEffects.None, 0f);
             }
             else if (textAlignment == position.Right)
             {
-                spriteBatch.DrawString(font, textToDraw, new Vector2(GraphicsDevice.Viewport.Width - font.MeasureString(textToDraw).X * scale - buffer, buffer), color, 0f, new Vector2(0.0f, 0.0f), scale, SpriteEffects.None, 0f);
+                spriteBatch.DrawString(headerFont, textToDraw, new Vector2(GraphicsDevice.Viewport.Width - headerFont.MeasureString(textToDraw).X * scale - buffer, buffer), color, 0f, Vector2.Zero, scale, SpriteEffects.None, 0f);
             }
         }
 
@@ -376,12 +373,9 @@ namespace PathToOblivion
         public void SaveFileWithByte(string filename, byte b)
         {
             using IsolatedStorageFile savegameStorage = IsolatedStorageFile.GetUserStoreForApplication();
-            IsolatedStorageFileStream fileStream = null;
-            {
-                // FileMode.Create truncates an existing file, so each save fully replaces the
-                // previous contents.
-                fileStream = savegameStorage.OpenFile(filename, FileMode.Create);
-            }
+            // FileMode.Create truncates an existing file, so each save fully replaces the
+            // previous contents.
+            IsolatedStorageFileStream fileStream = savegameStorage.OpenFile(filename, FileMode.Create);
             if (fileStream != null)
             {
                 fileStream.WriteByte(b);
@@ -404,10 +398,7 @@ namespace PathToOblivion
                 }
             }
             using IsolatedStorageFile savegameStorage = IsolatedStorageFile.GetUserStoreForApplication(); // Gets the container for the app or the game
-            IsolatedStorageFileStream fileStream = null;
-            {
-                fileStream = savegameStorage.OpenFile(filename, FileMode.Create);
-            }
+            IsolatedStorageFileStream fileStream = savegameStorage.OpenFile(filename, FileMode.Create);
             if (fileStream != null)
             {
                 // Exactly eight bytes are written, one per level slot in the set, so the dataset
@@ -441,10 +432,7 @@ namespace PathToOblivion
         public void SaveTimeTrialData(byte[] dataset, string filename)
         {
             using IsolatedStorageFile savegameStorage = IsolatedStorageFile.GetUserStoreForApplication(); // Gets the container for the app or the game
-            IsolatedStorageFileStream fileStream = null;
-            {
-                fileStream = savegameStorage.OpenFile(filename, FileMode.Create);
-            }
+            IsolatedStorageFileStream fileStream = savegameStorage.OpenFile(filename, FileMode.Create);
             if (fileStream != null)
             {
                 // Eighteen bytes are written to match the size LoadTimeTrialData reads back, so
@@ -467,7 +455,7 @@ namespace PathToOblivion
                 {
                     fileStream = savegameStorage.OpenFile(filename, FileMode.Open);
                 }
-                catch (IsolatedStorageException e)
+                catch (IsolatedStorageException)
                 { NotificationMessageBox("Error with loading/saving.\nPlease contact developer@studio.example."); }
                 if (fileStream != null)
                 {
@@ -540,7 +528,7 @@ namespace PathToOblivion
                 for (int j = 0; j < tempColumns; j++)
                 {
                     thumbnail[i, j] = new GridCell(level[i, j]);
-                    thumbnail[i, j].DisplayRectangle = new Microsoft.Xna.Framework.Rectangle((int)(horizOffset + dimensionOffset + j * cellDimension), (int)(verticalOffset + i * cellDimension), (int)cellDimension, (int)cellDimension);
+                    thumbnail[i, j].DisplayRectangle = new Rectangle((int)(horizOffset + dimensionOffset + j * cellDimension), (int)(verticalOffset + i * cellDimension), (int)cellDimension, (int)cellDimension);
                 }
             }
             return thumbnail;
@@ -605,7 +593,7 @@ namespace PathToOblivion
             // With 12 columns on a 1280 px width, 90 × 12 = 1080, which is about 0.84 of the
             // width, so no shrink happens here. At 0.96 or more, the tiles are refitted to 96% of
             // the width and the grid is centred vertically.
-            if ((float)(gridSize * tileColumns) / (float)GraphicsDevice.Viewport.Width >= tileScalingFactor)
+            if ((float)(gridSize * tileColumns) / GraphicsDevice.Viewport.Width >= tileScalingFactor)
             {
                 gridSize = (int)(graphics.GraphicsDevice.Viewport.Width * tileScalingFactor) / tileColumns;
                 xOffset = (int)((graphics.GraphicsDevice.Viewport.Width - graphics.GraphicsDevice.Viewport.Width * tileScalingFactor) / 2);
@@ -613,7 +601,7 @@ namespace PathToOblivion
             }
             //scale it down again
             float tileScalingFactor2 = (1f - titleShadingHeight - bottomShadingHeight) * 4.7f / 5f;
-            if ((float)(gridSize * tileRows) / (float)GraphicsDevice.Viewport.Height >= tileScalingFactor2)
+            if ((float)(gridSize * tileRows) / GraphicsDevice.Viewport.Height >= tileScalingFactor2)
             {
                 gridSize = (int)(graphics.GraphicsDevice.Viewport.Height * tileScalingFactor2) / tileRows;
                 // Both offsets are recomputed from the final tile size so the shrunk grid stays
@@ -628,7 +616,7 @@ namespace PathToOblivion
                 for (int j = 0; j < tileColumns; j++)
                 {
                     grid[i, j] = new GridCell(level[i, j]);
-                    grid[i, j].DisplayRectangle = new Microsoft.Xna.Framework.Rectangle(xOffset + j * gridSize, yOffset + i * gridSize, gridSize, gridSize);
+                    grid[i, j].DisplayRectangle = new Rectangle(xOffset + j * gridSize, yOffset + i * gridSize, gridSize, gridSize);
                     remainingStepsInLevel += grid[i, j].steps;
                 }
             }

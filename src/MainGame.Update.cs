@@ -382,7 +382,7 @@ namespace PathToOblivion
                   {
                      // Volume is the touch position as a fraction of the bar's width. Values of 5%
                      // or below snap to 0 so that full mute is easy to reach.
-                     MediaPlayer.Volume = ((float)mouseX - MusicToggleFullBar.DisplayRectangle.X) / MusicToggleFullBar.DisplayRectangle.Width;
+                     MediaPlayer.Volume = (mouseX - MusicToggleFullBar.DisplayRectangle.X) / MusicToggleFullBar.DisplayRectangle.Width;
                      if (MediaPlayer.Volume <= .05f)
                      {
                         MediaPlayer.Volume = 0;
@@ -394,7 +394,7 @@ namespace PathToOblivion
                      // Maps the touch fraction linearly onto the brightness range. For example,
                      // halfway along a 40..200 range gives 120. The byte cast truncates the
                      // fraction.
-                     float brightness = (((float)mouseX - BackgroundToggleFullBar.DisplayRectangle.X) / BackgroundToggleFullBar.DisplayRectangle.Width) * (maxBrightnessByte - minBrightnessByte) + minBrightnessByte;
+                     float brightness = ((mouseX - BackgroundToggleFullBar.DisplayRectangle.X) / BackgroundToggleFullBar.DisplayRectangle.Width) * (maxBrightnessByte - minBrightnessByte) + minBrightnessByte;
                      backgroundColorByte = (byte)brightness;
                      UpdateBackgroundToggleCurrentVolume();
                   }
@@ -427,8 +427,7 @@ namespace PathToOblivion
                   }
 
                   // These lines center the text vertically (around the plus minuts for level size)
-                  float helperTest = 1;
-                  float levelSizeRealTextLength = ScaleStringCenteredAndReturnX(headerFont, LevelSizeString, scaleLevelSizeString) + scaleLevelSizeString * (GraphicsDevice.Viewport.Height / (float)GraphicsDevice.Viewport.Width) * helperTest;
+                  float levelSizeRealTextLength = ScaleStringCenteredAndReturnX(headerFont, LevelSizeString, scaleLevelSizeString) + scaleLevelSizeString * (GraphicsDevice.Viewport.Height / (float)GraphicsDevice.Viewport.Width);
                   // This only ever widens the gap so that the text fits between the plus and minus
                   // buttons. It never shrinks back once the text gets shorter.
                   while (levelSizeRealTextLength > offsetFromCenterForPlusMinusLevelSize * 2)
@@ -750,7 +749,7 @@ namespace PathToOblivion
                            dragCounter += currentState[0].Position.Y - oldState[0].Position.Y;
                         }
                         //player's finger has come off the screen - reset
-                        else if ((!currentState.Any()))
+                        else if (!currentState.Any())
                         {
                            if (dragCounter < -tolerance &&
                                !UpButton.Pressed() &&
